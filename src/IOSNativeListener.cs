@@ -1,0 +1,79 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+
+
+public class IOSNativeListener : MonoBehaviour {
+    public Dictionary<string, string> CloudData;
+
+    private Boolean m_initialised = false;
+
+    void Start() {
+        CloudData = new Dictionary<string, string>();
+
+        // On other platforms the object is not kept across scene loads.
+        if (Application.platform != RuntimePlatform.IPhonePlayer)
+            return;
+
+        DontDestroyOnLoad(gameObject);
+
+    }
+
+    void Update() {
+    }
+
+    /// <summary>
+    /// Values are only stored after a successful initialisation; data that arrives earlier is
+    /// dropped.
+    /// </summary>
+    private void OnCloundInitAction(ISN_Result result) {
+        if (result.IsSucceeded) {
+            iCloudManager.instance.isintialised = true;
+            m_initialised = true;
+        } else {
+            OnCloundInitActionFailed();
+        }
+    }
+
+    private void OnCloundInitActionFailed() {
+    }
+
+    private void OnCloundDataChangedAction() {
+    }
+
+    private void OnCloudDataReceivedAction(iCloudData data) {
+
+        var cloudData = data;
+
+        if (cloudData.IsEmpty) {
+            return;
+        }
+
+      
+        
+        if(m_initialised) {
+            // A later value for the same key replaces the earlier one.
+            CloudData[cloudData.key] = cloudData.stringValue.Trim();
+            
+           
+        }
+
+    }
+    /// <summary>
+    /// Copies every cached cloud value into PlayerPrefs and reports whether there was anything to
+    /// copy.
+    /// </summary>
+    public bool ReadCloudDatas(){
+
+        
+        foreach (KeyValuePair<String,String> entry in CloudData)
+        {
+
+            PlayerPrefs.SetString(entry.Key, entry.Value);
+        }
+        return CloudData.Count>0;
+    }
+
+
+}

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Sets this object's active state on Awake when certain version tags are listed.
+/// </summary>
+public class ObjectDeactiver : MonoBehaviour {
+
+
+    public enum VersionType
+    {
+        PRODUCTION,
+        OFFLINE ,
+        ANDROID,
+        IOS,
+        EDITOR,
+        NOT_EDITOR,
+        CHEAT,
+        NOT_CHEAT,
+    }
+
+    public List<VersionType> VersionHiding;
+
+    public bool ActiveStateToSet;
+
+    /// <summary>
+    /// Only ANDROID, NOT_EDITOR, PRODUCTION and NOT_CHEAT are checked; the other tags do nothing.
+    /// </summary>
+    void Awake()
+    {
+        if (VersionHiding.Contains(VersionType.ANDROID))
+        {
+            this.gameObject.SetActive(ActiveStateToSet);
+        }
+
+        if (VersionHiding.Contains(VersionType.NOT_EDITOR))
+        {
+            this.gameObject.SetActive(ActiveStateToSet);
+        }
+
+        if(VersionHiding.Contains(VersionType.PRODUCTION))
+        {
+            this.gameObject.SetActive(ActiveStateToSet);
+        }
+
+        if (VersionHiding.Contains(VersionType.NOT_CHEAT))
+        {
+            this.gameObject.SetActive(ActiveStateToSet);
+        }
+
+    }
+}
