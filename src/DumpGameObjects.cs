@@ -94,7 +94,8 @@ public class DumpGameObjects
 
         m_shift--;
 
-        // Clears the buffer after each object, so only the last object's text is kept.
+        // Hands each object's text to the engine log, then clears the buffer for the next one.
+        UnityEngine.Debug.Log(m_stringWriter.ToString());
         m_stringWriter.GetStringBuilder().Length = 0;
     }
 }

@@ -463,11 +463,10 @@ public class TilesManager : MonoBehaviour
     {
         Vector3 cellPos = worldPosition - transform.position;
         cellPos = Rotate(cellPos, -transform.eulerAngles.y * Mathf.PI / 180);
-        // Divides by m_TileSize while cellToWorld multiplies by m_TileMeshGrid, so the two only
-        // match while both values are equal.
-        float a = cellPos.z / (1.5f * m_TileSize);
+        // Divides by m_TileMeshGrid, the spacing that cellToWorld multiplies by.
+        float a = cellPos.z / (1.5f * m_TileMeshGrid);
         float b = (cellPos.x / Mathf.Sqrt(3)) - (cellPos.z * Mathf.Sin(Mathf.PI / 6) / 1.5f);
-        b /= m_TileSize;
+        b /= m_TileMeshGrid;
 
         // Truncation plus or minus one toward the sign gives the two integers around the value,
         // for example 2.4 gives 2 and 3, and -2.4 gives -2 and -3.

@@ -1,0 +1,31 @@
+// Stand-in for the ex2D sprite kit: an atlas is a list of named elements with their rectangles in
+// the atlas texture, and the material that draws them.
+using UnityEngine;
+
+public class exAtlas : Object
+{
+    [System.Serializable]
+    public class Element
+    {
+        public string name;
+        public Rect coords;
+    }
+
+    public Element[] elements;
+    public Material material;
+
+    /// <summary>
+    /// The index of the element of that name, or -1 when the atlas has none.
+    /// </summary>
+    public int GetIndexByName(string name)
+    {
+        for (int i = 0; i < elements.Length; ++i)
+        {
+            if (elements[i].name == name)
+            {
+                return i;
+            }
+        }
+        return -1;
+    }
+}
