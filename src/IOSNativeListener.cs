@@ -17,6 +17,10 @@ public class IOSNativeListener : MonoBehaviour {
             return;
 
         DontDestroyOnLoad(gameObject);
+        iCloudManager.instance.OnCloudInitAction += OnCloundInitAction;
+        iCloudManager.instance.OnCloudDataChangedAction += OnCloundDataChangedAction;
+        iCloudManager.instance.OnCloudDataReceivedAction += OnCloudDataReceivedAction;
+        iCloudManager.instance.init();
 
     }
 

@@ -92,6 +92,8 @@ namespace UnityEngine
             Debug.Lines.Clear();
             Input.Clear();
             Application.platform = RuntimePlatform.WindowsEditor;
+            Application.Clear();
+            PlayerPrefs.s_values.Clear();
         }
 
         /// <summary>
@@ -357,8 +359,59 @@ namespace UnityEngine
 
     public static class Application
     {
+        // The URLs the game asked the device to open, for the host to read.
+        public static readonly List<string> OpenedURLs = new List<string>();
+
         // The host sets the platform the game believes it runs on.
         public static RuntimePlatform platform { get; set; }
+
+        public static string loadedLevelName { get; private set; }
+
+        /// <summary>
+        /// Scenes are not rebuilt: the level's name is set and, at the end of the frame, every scene
+        /// object not kept with DontDestroyOnLoad is destroyed.
+        /// </summary>
+        public static void LoadLevel(string name)
+        {
+            loadedLevelName = name;
+            foreach (GameObject go in Engine.s_objects.ToArray())
+            {
+                if (go.transform.parent == null && !go.m_asset && !go.m_keptOnLoad)
+                {
+                    Object.Destroy(go);
+                }
+            }
+        }
+
+        public static void OpenURL(string url)
+        {
+            OpenedURLs.Add(url);
+        }
+
+        internal static void Clear()
+        {
+            loadedLevelName = "";
+            OpenedURLs.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Saved settings, kept in memory.
+    /// </summary>
+    public static class PlayerPrefs
+    {
+        internal static readonly Dictionary<string, object> s_values = new Dictionary<string, object>();
+
+        public static void SetString(string key, string value)
+        {
+            s_values[key] = value;
+        }
+
+        public static string GetString(string key, string defaultValue = "")
+        {
+            object value;
+            return s_values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -12,6 +12,8 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         // Set on a hierarchy's root by Resources.Add: the hierarchy is then outside the scene.
         internal bool m_asset;
+        // Set by DontDestroyOnLoad: Application.LoadLevel leaves the hierarchy in place.
+        internal bool m_keptOnLoad;
 
         public string tag = "Untagged";
 

@@ -116,6 +116,11 @@ namespace UnityEngine
             get { return new Color(1, 1, 1); }
         }
 
+        public static Color black
+        {
+            get { return new Color(0, 0, 0); }
+        }
+
         public static Color red
         {
             get { return new Color(1, 0, 0); }

@@ -91,6 +91,12 @@ namespace UnityEngine
             }
         }
 
+        // Keeps the object (a root of the scene) when a level loads.
+        public static void DontDestroyOnLoad(Object target)
+        {
+            Root(target).m_keptOnLoad = true;
+        }
+
         public static Object[] FindObjectsOfType(Type type)
         {
             List<Object> found = new List<Object>();

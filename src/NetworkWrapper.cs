@@ -1,0 +1,34 @@
+using System;
+using SimpleJSON;
+using UnityEngine;
+
+/// <summary>
+/// The game's link to its server. A singleton kept across level loads, which also hosts the
+/// coroutines of static code.
+/// </summary>
+public class NetworkWrapper : MonoBehaviour
+{
+    // The server's address; by default the server runs on this machine.
+    public static string ServerAddress = "http://localhost:8080/";
+
+    private static NetworkWrapper s_instance;
+
+    public static NetworkWrapper Instance
+    {
+        get
+        {
+            if (s_instance == null)
+            {
+                GameObject go = new GameObject("NetworkWrapper");
+                DontDestroyOnLoad(go);
+                s_instance = go.AddComponent<NetworkWrapper>();
+            }
+            return s_instance;
+        }
+    }
+
+    public void GetPlayer(string name, Action<HttpServiceJSONCall.ConnectionState, JSONNode> callback)
+    {
+        StartCoroutine(HttpServiceJSONCall.Send(ServerAddress + "players/" + Uri.EscapeDataString(name), null, callback));
+    }
+}

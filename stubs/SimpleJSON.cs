@@ -1,0 +1,74 @@
+// Stand-in for SimpleJSON, the JSON kit the game uses: parsing and writing go through
+// System.Text.Json. A missing key gives a node that compares equal to null and reads as "".
+using System.Text.Json.Nodes;
+
+namespace SimpleJSON
+{
+    public class JSONNode
+    {
+        // Null for a missing key or a JSON null.
+        private readonly JsonNode m_node;
+
+        private JSONNode(JsonNode node)
+        {
+            m_node = node;
+        }
+
+        public static JSONNode Parse(string text)
+        {
+            return new JSONNode(JsonNode.Parse(text));
+        }
+
+        public JSONNode this[string key]
+        {
+            get
+            {
+                JsonObject members = m_node as JsonObject;
+                JsonNode member;
+                return new JSONNode(members != null && members.TryGetPropertyValue(key, out member) ? member : null);
+            }
+        }
+
+        /// <summary>
+        /// A string's text, a number or boolean as written, "" when missing.
+        /// </summary>
+        public string Value
+        {
+            get
+            {
+                string text;
+                if (m_node == null)
+                {
+                    return "";
+                }
+                return m_node is JsonValue && m_node.AsValue().TryGetValue(out text) ? text : m_node.ToJsonString();
+            }
+        }
+
+        public static bool operator ==(JSONNode a, object b)
+        {
+            bool aNull = (object)a == null || a.m_node == null;
+            return b == null ? aNull : ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(JSONNode a, object b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object other)
+        {
+            return this == other;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return m_node == null ? "null" : m_node.ToJsonString();
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+
+/// <summary>
+/// Starts the server stand-in in-process and points the game at it; runs frames while answers come.
+/// </summary>
+public static class TestServer
+{
+    public static PlayerServer Start(string seedJson)
+    {
+        PlayerServer server = new PlayerServer(0, seedJson);
+        NetworkWrapper.ServerAddress = server.Url;
+        return server;
+    }
+
+    public static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++)
+        {
+            Thread.Sleep(10);
+            Engine.Step(1f / 30);
+        }
+    }
+}
