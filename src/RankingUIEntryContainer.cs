@@ -225,7 +225,7 @@ public class RankingUIEntryContainer : MonoBehaviour, System.IComparable<Ranking
 
     void PlayerReceived(HttpServiceJSONCall.ConnectionState connectionState, JSONNode jsonNode)
     {
-         if (connectionState.Status != Status.success)
+         if (connectionState.Status != HttpServiceJSONCall.ConnectionStateStatus.Success)
         {
             s_canView = true;
             return;

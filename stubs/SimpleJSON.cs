@@ -1,5 +1,6 @@
 // Stand-in for SimpleJSON, the JSON kit the game uses: parsing and writing go through
 // System.Text.Json. A missing key gives a node that compares equal to null and reads as "".
+using System.Globalization;
 using System.Text.Json.Nodes;
 
 namespace SimpleJSON
@@ -42,6 +43,18 @@ namespace SimpleJSON
                     return "";
                 }
                 return m_node is JsonValue && m_node.AsValue().TryGetValue(out text) ? text : m_node.ToJsonString();
+            }
+        }
+
+        /// <summary>
+        /// The value as a whole number, 0 when it is missing or not a number.
+        /// </summary>
+        public int AsInt
+        {
+            get
+            {
+                double number;
+                return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (int)number : 0;
             }
         }
 

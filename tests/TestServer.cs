@@ -15,9 +15,9 @@ public static class TestServer
         return server;
     }
 
-    public static void RunUntil(Func<bool> done)
+    public static void RunUntil(Func<bool> done, int maxFrames = 500)
     {
-        for (int i = 0; i < 500 && !done(); i++)
+        for (int i = 0; i < maxFrames && !done(); i++)
         {
             Thread.Sleep(10);
             Engine.Step(1f / 30);

@@ -1,7 +1,8 @@
 // Stand-in for the NGUI kit's label: it holds the text it shows; nothing is drawn.
-using UnityEngine;
+// LocalisationAvailable is the game's change to the kit.
 
-public class UILabel : MonoBehaviour
+public class UILabel : UIWidget
 {
     public string text = "";
+    public bool LocalisationAvailable = true;
 }

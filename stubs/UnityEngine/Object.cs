@@ -67,6 +67,16 @@ namespace UnityEngine
             return map[original];
         }
 
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            Dictionary<Object, Object> map = Copy(original);
+            GameObject root = (GameObject)map[Root(original)];
+            root.transform.position = position;
+            root.transform.rotation = rotation;
+            root.RefreshLifecycle();
+            return map[original];
+        }
+
         public static void Destroy(Object obj)
         {
             if (obj != null)
