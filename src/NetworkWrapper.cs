@@ -31,4 +31,18 @@ public class NetworkWrapper : MonoBehaviour
     {
         StartCoroutine(HttpServiceJSONCall.Send(ServerAddress + "players/" + Uri.EscapeDataString(name), null, callback));
     }
+
+    /// <summary>
+    /// Saves a daily quest's progress and state in the logged-in player's daily_quests.
+    /// </summary>
+    public void UpdateDailyQuest(string id, int value, int state, Action<HttpServiceJSONCall.ConnectionState, JSONNode> callback)
+    {
+        string body = "{\"variable_count\": " + value + ", \"state_id\": " + state + "}";
+        StartCoroutine(HttpServiceJSONCall.Send(PlayerAddress() + "/daily_quests/" + Uri.EscapeDataString(id), body, callback));
+    }
+
+    private string PlayerAddress()
+    {
+        return ServerAddress + "players/" + Uri.EscapeDataString(GameTools.GetPlayerPseudo());
+    }
 }

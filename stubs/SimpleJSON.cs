@@ -1,5 +1,7 @@
 // Stand-in for SimpleJSON, the JSON kit the game uses: parsing and writing go through
-// System.Text.Json. A missing key gives a node that compares equal to null and reads as "".
+// System.Text.Json. A missing key (or a JSON null) gives a node that compares equal to null and
+// reads as "" or 0.
+using System.Collections.Generic;
 using System.Globalization;
 using System.Text.Json.Nodes;
 
@@ -58,6 +60,32 @@ namespace SimpleJSON
             }
         }
 
+        /// <summary>
+        /// An object's members by name (the game's addition); null for anything else.
+        /// </summary>
+        public Dictionary<string, JSONNode> ChildrenDict
+        {
+            get
+            {
+                JsonObject members = m_node as JsonObject;
+                if (members == null)
+                {
+                    return null;
+                }
+                Dictionary<string, JSONNode> children = new Dictionary<string, JSONNode>();
+                foreach (KeyValuePair<string, JsonNode> member in members)
+                {
+                    children[member.Key] = new JSONNode(member.Value);
+                }
+                return children;
+            }
+        }
+
+        public static implicit operator string(JSONNode node)
+        {
+            return node == null ? "" : node.Value;
+        }
+
         public static bool operator ==(JSONNode a, object b)
         {
             bool aNull = (object)a == null || a.m_node == null;
@@ -81,7 +109,7 @@ namespace SimpleJSON
 
         public override string ToString()
         {
-            return m_node == null ? "null" : m_node.ToJsonString();
+            return m_node == null ? "" : m_node.ToJsonString();
         }
     }
 }

@@ -168,9 +168,11 @@ public class RankingTests
         using (PlayerServer server = TestServer.Start(Players))
         {
             nobody.ViewPlayer();
-            TestServer.RunUntil(() => false, 30);
-            carl.ViewPlayer();
-            TestServer.RunUntil(() => GameObject.Find("SoftUpgrade(Clone)") != null);
+            TestServer.RunUntil(delegate
+            {
+                carl.ViewPlayer();
+                return GameObject.Find("SoftUpgrade(Clone)") != null;
+            });
             carl.ViewPlayer();
             TestServer.RunUntil(() => Object.FindObjectsOfType(typeof(SoftUpgrade)).Length == 2);
         }

@@ -67,12 +67,30 @@ namespace GameServer
                 {
                     return;
                 }
-                string answer = Answer(context.Request);
-                context.Response.StatusCode = answer == null ? 404 : 200;
+                int status = 200;
+                string answer;
+                try
+                {
+                    answer = Answer(context.Request);
+                }
+                catch (Exception)
+                {
+                    // A body that is not JSON, or a request cut off.
+                    answer = null;
+                    status = 400;
+                }
+                context.Response.StatusCode = answer == null && status == 200 ? 404 : status;
                 byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "{}");
                 context.Response.ContentType = "application/json";
-                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                context.Response.Close();
+                try
+                {
+                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // The client has gone.
+                }
             }
         }
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -24,7 +25,9 @@ namespace UnityEngine
         {
             s_frame++;
             s_time += deltaTime;
+            Time.frameCount = s_frame;
             Time.time = (float)s_time;
+            Time.realtimeSinceStartup = (float)s_time;
             Time.deltaTime = deltaTime;
             Graphics.Calls.Clear();
             Input.BeginFrame();
@@ -86,6 +89,8 @@ namespace UnityEngine
             s_time = 0;
             s_frame = 0;
             Time.time = 0;
+            Time.realtimeSinceStartup = 0;
+            Time.frameCount = 0;
             Time.deltaTime = 0;
             Graphics.Calls.Clear();
             Resources.Clear();
@@ -247,6 +252,11 @@ namespace UnityEngine
         public static float time { get; internal set; }
 
         public static float deltaTime { get; internal set; }
+
+        // The host's clock stands for real time as well.
+        public static float realtimeSinceStartup { get; internal set; }
+
+        public static int frameCount { get; internal set; }
     }
 
     /// <summary>
@@ -267,10 +277,27 @@ namespace UnityEngine
             s_assets[path] = asset;
         }
 
+        /// <summary>
+        /// A registered asset, else a file shipped under a Resources folder beside the program, as a
+        /// TextAsset (the path has no extension), else null.
+        /// </summary>
         public static Object Load(string path)
         {
             Object asset;
-            return s_assets.TryGetValue(path, out asset) ? asset : null;
+            if (s_assets.TryGetValue(path, out asset))
+            {
+                return asset;
+            }
+            string folder = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+            string file = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            if (file == null)
+            {
+                return null;
+            }
+            TextAsset text = new TextAsset();
+            text.name = Path.GetFileName(path);
+            text.text = File.ReadAllText(file);
+            return text;
         }
 
         // Memory is not modelled, so there is nothing to unload.
@@ -309,6 +336,28 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Log(exception);
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        public string text { get; internal set; }
+    }
+
+    public static class Random
+    {
+        private static readonly System.Random s_random = new System.Random();
+
+        // From min up to max, max excluded.
+        public static int Range(int min, int max)
+        {
+            return max <= min ? min : s_random.Next(min, max);
+        }
+
+        // From min to max.
+        public static float Range(float min, float max)
+        {
+            return min + (float)s_random.NextDouble() * (max - min);
         }
     }
 

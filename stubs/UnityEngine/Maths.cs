@@ -1,6 +1,7 @@
 // Stand-in for the engine (UnityEngine), which is not rebuilt: rotations, colours, rectangles and
 // the maths helpers, with the engine's conventions (Euler turns z, then x, then y; degrees).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -172,9 +173,67 @@ namespace UnityEngine
             return (float)Math.Sqrt(f);
         }
 
+        public static float Pow(float f, float p)
+        {
+            return (float)Math.Pow(f, p);
+        }
+
+        public static float Clamp01(float value)
+        {
+            return value < 0 ? 0 : value > 1 ? 1 : value;
+        }
+
         public static float Sign(float f)
         {
             return f >= 0 ? 1 : -1;
+        }
+    }
+
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+        }
+    }
+
+    /// <summary>
+    /// A curve through its keys; between two keys the value runs in a straight line.
+    /// </summary>
+    public class AnimationCurve
+    {
+        private readonly List<Keyframe> m_keys = new List<Keyframe>();
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            m_keys.AddRange(keys);
+            m_keys.Sort((a, b) => a.time.CompareTo(b.time));
+        }
+
+        public float Evaluate(float time)
+        {
+            if (m_keys.Count == 0)
+            {
+                return 0;
+            }
+            if (time <= m_keys[0].time)
+            {
+                return m_keys[0].value;
+            }
+            for (int i = 1; i < m_keys.Count; i++)
+            {
+                if (time <= m_keys[i].time)
+                {
+                    Keyframe a = m_keys[i - 1];
+                    Keyframe b = m_keys[i];
+                    return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
+                }
+            }
+            return m_keys[m_keys.Count - 1].value;
         }
     }
 }
