@@ -6,10 +6,22 @@ using UnityEngine;
 public static class GameObjectExtension
 {
     /// <summary>
-    /// A copy of the prefab at that Resources path, at the position and rotation.
+    /// A copy of the prefab at that Resources path, at the position and rotation; null when there
+    /// is no such prefab.
     /// </summary>
     public static GameObject Instantiate(string path, Vector3 position, Quaternion rotation)
     {
-        return (GameObject)Object.Instantiate(Resources.Load(path), position, rotation);
+        Object prefab = Resources.Load(path);
+        return prefab == null ? null : (GameObject)Object.Instantiate(prefab, position, rotation);
+    }
+
+    public static void SetParentNGUI(this GameObject go, GameObject parent)
+    {
+        GenericTool.SetParentNGUI(go, parent);
+    }
+
+    public static void TweenScaleBump(this GameObject go, Vector3 scale, float duration, float overshoot, float undershoot)
+    {
+        GenericTool.TweenScaleBump(go, scale, duration, overshoot, undershoot);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -13,5 +14,30 @@ public static class GenericTool
         go.transform.localScale = Vector3.zero;
         TweenScale tween = TweenScale.Begin(go, 0.3f, scale);
         tween.animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.7f, 1.15f), new Keyframe(1, 1));
+    }
+
+    /// <summary>
+    /// Puts the object under the UI parent at the parent's own scale, where NGUI wants it.
+    /// </summary>
+    public static void SetParentNGUI(GameObject go, GameObject parent)
+    {
+        go.transform.parent = parent.transform;
+        go.transform.localScale = Vector3.one;
+    }
+
+    /// <summary>
+    /// The object's scale goes to the scale over the duration, passing overshoot then undershoot
+    /// times the way there.
+    /// </summary>
+    public static void TweenScaleBump(GameObject go, Vector3 scale, float duration, float overshoot, float undershoot)
+    {
+        TweenScale tween = TweenScale.Begin(go, duration, scale);
+        tween.animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, overshoot), new Keyframe(0.8f, undershoot), new Keyframe(1, 1));
+    }
+
+    // The components under the root, inactive ones too.
+    public static List<T> GetComponentsInChildren<T>(Transform root)
+    {
+        return new List<T>(root.GetComponentsInChildren<T>(true));
     }
 }

@@ -24,6 +24,8 @@ public class NetworkPlayer
     public DateTime ServerTime;
     public float TimeGetServerTime;
     public DailyQuestManager DailyQuestManager;
+    // The highest difficulty owned by area id; difficulty 0 is the territory itself.
+    public Dictionary<int, int> Territories = new Dictionary<int, int>();
 
     public NetworkPlayer(JSONNode node)
     {
@@ -38,5 +40,23 @@ public class NetworkPlayer
         ToolTipsNeeded = GameTools.GetListFromConcatID(node["tooltips"].AsInt, 2);
         ServerTime = node["server_time"] == null ? DateTime.MinValue : GameTools.ParseDate(node["server_time"].Value);
         TimeGetServerTime = Time.realtimeSinceStartup;
+        if (node["territories"].ChildrenDict != null)
+        {
+            foreach (KeyValuePair<string, JSONNode> territory in node["territories"].ChildrenDict)
+            {
+                Territories[int.Parse(territory.Key)] = territory.Value.AsInt;
+            }
+        }
+    }
+
+    public int GetTeritoryCount()
+    {
+        return Territories.Count;
+    }
+
+    public bool OwnTerritoryDifficulty(int areaId, int difficulty)
+    {
+        int owned;
+        return Territories.TryGetValue(areaId, out owned) && difficulty <= owned;
     }
 }

@@ -37,12 +37,20 @@ public class NetworkWrapper : MonoBehaviour
     /// </summary>
     public void UpdateDailyQuest(string id, int value, int state, Action<HttpServiceJSONCall.ConnectionState, JSONNode> callback)
     {
-        string body = "{\"variable_count\": " + value + ", \"state_id\": " + state + "}";
-        StartCoroutine(HttpServiceJSONCall.Send(PlayerAddress() + "/daily_quests/" + Uri.EscapeDataString(id), body, callback));
+        UpdatePlayer("daily_quests/" + Uri.EscapeDataString(id), "{\"variable_count\": " + value + ", \"state_id\": " + state + "}", callback);
     }
 
-    private string PlayerAddress()
+    public void UpdatePlayerXP(int level, int xp)
     {
-        return ServerAddress + "players/" + Uri.EscapeDataString(GameTools.GetPlayerPseudo());
+        UpdatePlayer("", "{\"level\": " + level + ", \"xp\": " + xp + "}", null);
+    }
+
+    /// <summary>
+    /// Merges the JSON into the logged-in player's member at the path ("" for the player itself).
+    /// </summary>
+    public void UpdatePlayer(string path, string json, Action<HttpServiceJSONCall.ConnectionState, JSONNode> callback)
+    {
+        string address = ServerAddress + "players/" + Uri.EscapeDataString(GameTools.GetPlayerPseudo());
+        StartCoroutine(HttpServiceJSONCall.Send(path == "" ? address : address + "/" + path, json, callback));
     }
 }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Net.Http;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using GameServer;
@@ -39,7 +38,7 @@ public class DailyQuestTests
         JsonNode saved = null;
         TestServer.RunUntil(delegate
         {
-            saved = JsonNode.Parse(new HttpClient().GetStringAsync(server.Url + "players/Bob").Result)["daily_quests"]?[id];
+            saved = TestServer.Player(server)["daily_quests"]?[id];
             return saved != null && (int)saved["variable_count"] == variableCount;
         });
         return saved;

@@ -1,4 +1,6 @@
 using System;
+using System.Net.Http;
+using System.Text.Json.Nodes;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -22,5 +24,11 @@ public static class TestServer
             Thread.Sleep(10);
             Engine.Step(1f / 30);
         }
+    }
+
+    // The player's document as the server holds it now.
+    public static JsonNode Player(PlayerServer server, string name = "Bob")
+    {
+        return JsonNode.Parse(new HttpClient().GetStringAsync(server.Url + "players/" + name).Result);
     }
 }

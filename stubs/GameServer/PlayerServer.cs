@@ -79,17 +79,17 @@ namespace GameServer
                     answer = null;
                     status = 400;
                 }
-                context.Response.StatusCode = answer == null && status == 200 ? 404 : status;
                 byte[] bytes = Encoding.UTF8.GetBytes(answer ?? "{}");
-                context.Response.ContentType = "application/json";
                 try
                 {
+                    context.Response.StatusCode = answer == null && status == 200 ? 404 : status;
+                    context.Response.ContentType = "application/json";
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     context.Response.Close();
                 }
                 catch (Exception)
                 {
-                    // The client has gone.
+                    // The client has gone, or the server was disposed meanwhile.
                 }
             }
         }

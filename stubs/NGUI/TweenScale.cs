@@ -12,11 +12,7 @@ public class TweenScale : UITweener
         TweenScale tween = Begin<TweenScale>(go, duration);
         tween.from = go.transform.localScale;
         tween.to = scale;
-        if (duration <= 0)
-        {
-            tween.Sample(1);
-        }
-        return tween;
+        return tween.Finish<TweenScale>();
     }
 
     protected override void Sample(float factor)

@@ -24,6 +24,11 @@ namespace UnityEngine
             set { m_gameObject.name = value; }
         }
 
+        public Collider collider
+        {
+            get { return m_gameObject.collider; }
+        }
+
         public T GetComponent<T>()
         {
             return m_gameObject.GetComponent<T>();

@@ -30,6 +30,16 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
+        public GameObject gameObject
+        {
+            get { return this; }
+        }
+
+        public Collider collider
+        {
+            get { return GetComponent<Collider>(); }
+        }
+
         public bool activeSelf
         {
             get { return m_activeSelf; }

@@ -178,6 +178,11 @@ namespace UnityEngine
             return (float)Math.Pow(f, p);
         }
 
+        public static float Floor(float f)
+        {
+            return (float)Math.Floor(f);
+        }
+
         public static float Clamp01(float value)
         {
             return value < 0 ? 0 : value > 1 ? 1 : value;
@@ -212,6 +217,18 @@ namespace UnityEngine
         {
             m_keys.AddRange(keys);
             m_keys.Sort((a, b) => a.time.CompareTo(b.time));
+        }
+
+        public int AddKey(float time, float value)
+        {
+            m_keys.Add(new Keyframe(time, value));
+            m_keys.Sort((a, b) => a.time.CompareTo(b.time));
+            return m_keys.FindIndex(key => key.time == time);
+        }
+
+        public void RemoveKey(int index)
+        {
+            m_keys.RemoveAt(index);
         }
 
         public float Evaluate(float time)

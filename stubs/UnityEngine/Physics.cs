@@ -16,6 +16,11 @@ namespace UnityEngine
         }
     }
 
+    // Physics is not rebuilt: a collider only says whether its object takes clicks and hits.
+    public class Collider : Behaviour
+    {
+    }
+
     public static class Physics
     {
         public static bool Raycast(Ray ray, float maxDistance, int layerMask)

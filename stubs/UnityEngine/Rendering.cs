@@ -95,6 +95,18 @@ namespace UnityEngine
 
     public class Material : Object
     {
+        private readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
+
+        public void SetColor(string name, Color value)
+        {
+            m_colors[name] = value;
+        }
+
+        public Color GetColor(string name)
+        {
+            Color value;
+            return m_colors.TryGetValue(name, out value) ? value : new Color(0, 0, 0, 0);
+        }
     }
 
     public class Camera : Behaviour

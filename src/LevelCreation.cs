@@ -1,0 +1,141 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The macro map, where the player lays out territories: its state, the player's XP and money as
+/// the map adds them, the tips, and the territory choice that a new level opens.
+/// </summary>
+public class LevelCreation : MonoBehaviour
+{
+    public enum LevelCreationState
+    {
+        NONE,
+        Normal,
+        ChooseTerritory,
+        ChooseDifficulty
+    }
+
+    // The XP each level takes: level L is left at L times this much XP.
+    private const int XpPerLevel = 100;
+
+    public static LevelCreation Instance;
+
+    public LevelCreationState State = LevelCreationState.NONE;
+    // A sequence is playing.
+    public bool AnimationPlaying;
+    // The territory choice waits until the player validates a new area.
+    public bool WaitingAreaExtension;
+    // While set, the map's tiles take no items.
+    public bool BlockMapModification;
+    // The area whose tiles the map editor works on.
+    public AreaBehavior EditedArea;
+    public ChooseTerritoryFeedback ChooseTerritoryFeedback;
+
+    void Awake()
+    {
+        Instance = this;
+        ChooseTerritoryFeedback = new ChooseTerritoryFeedback();
+        ChooseTerritoryFeedback.Start();
+    }
+
+    public IEnumerator AddPlayerXPAndCheckLevelUp(int xp)
+    {
+        yield return StartCoroutine(CheckLevelUp(xp));
+    }
+
+    /// <summary>
+    /// Adds the XP to the player and sends it; a level gained while a wild area is available
+    /// starts the territory choice, which runs this check again when it ends.
+    /// </summary>
+    public IEnumerator CheckLevelUp(int xp)
+    {
+        NetworkPlayer player = GameTools.Player;
+        player.Xp += xp;
+        bool levelGained = false;
+        while (player.Xp >= player.Level * XpPerLevel)
+        {
+            player.Level++;
+            levelGained = true;
+        }
+        if (xp != 0)
+        {
+            NetworkWrapper.Instance.UpdatePlayerXP(player.Level, player.Xp);
+        }
+        if (levelGained && TerritoriesManager.Instance.GetAreasAvailable().Count > 0)
+        {
+            State = LevelCreationState.ChooseTerritory;
+            yield return StartCoroutine(ChooseTerritoryFeedback.ChooseArea());
+        }
+    }
+
+    public IEnumerator AddPlayerMoney(int amount)
+    {
+        GameTools.Player.Money += amount;
+        yield break;
+    }
+
+    /// <summary>
+    /// Shows or hides the pieces left to collect on the area, popping them in when animate is set.
+    /// </summary>
+    public void SetPillagingPieces(AreaBehavior area, bool show, bool animate)
+    {
+        foreach (PillagingPieceMacro piece in area.GetComponentsInChildren<PillagingPieceMacro>(true))
+        {
+            piece.gameObject.SetActive(show);
+            if (show && animate)
+            {
+                GenericTool.TweenScaleBumpIn(piece.gameObject, piece.transform.localScale);
+            }
+        }
+    }
+
+    // Fades the UI panel under CameraUI to the alpha.
+    public void FadeUIPanel(float duration, float alpha)
+    {
+        TweenAlpha.Begin(GameObject.Find("CameraUI"), duration, alpha);
+    }
+
+    /// <summary>
+    /// After the delay, shows the tips (their text keys, one label each) under a new root of that
+    /// name for that many seconds.
+    /// </summary>
+    public void DrawTips(string rootName, int seconds, float delay, params string[] tips)
+    {
+        StartCoroutine(ShowTips(rootName, seconds, delay, tips));
+    }
+
+    private IEnumerator ShowTips(string rootName, int seconds, float delay, string[] tips)
+    {
+        yield return new WaitForSeconds(delay);
+        GameObject root = new GameObject(rootName);
+        foreach (string tip in tips)
+        {
+            UILabel label = new GameObject(tip).AddComponent<UILabel>();
+            label.transform.parent = root.transform;
+            label.text = tip;
+        }
+        yield return new WaitForSeconds(seconds);
+        Destroy(root);
+    }
+
+    // The medals still waiting on the map are collected at once.
+    public void SkipPlayerRewardCollection()
+    {
+        foreach (DebriefMedal medal in FindObjectsOfType(typeof(DebriefMedal)))
+        {
+            medal.OnClick();
+        }
+    }
+
+    public void OnDifficultySwitched(AreaBehavior newArea, AreaBehavior oldArea)
+    {
+        StartCoroutine(ChooseTerritoryFeedback.NewDifficultyDraw(newArea));
+    }
+
+    // The map editor works on the area's tiles, which take items only when editable.
+    public void CheckTileArea(AreaBehavior area, bool editable)
+    {
+        EditedArea = area;
+        BlockMapModification = !editable;
+    }
+}
