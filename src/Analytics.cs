@@ -15,4 +15,14 @@ public class Analytics
     {
         UnityEngine.Debug.Log("Analytics: StartLoadingScreen " + type);
     }
+
+    public void WatchAdVIdeo()
+    {
+        UnityEngine.Debug.Log("Analytics: WatchAdVIdeo");
+    }
+
+    public void DefenseItemsLost(string itemName, int count)
+    {
+        UnityEngine.Debug.Log("Analytics: DefenseItemsLost " + itemName + " " + count);
+    }
 }

@@ -39,6 +39,18 @@ public class AreaBehavior : MonoBehaviour
         }
     }
 
+    public TileMacro GetTileMacro(int index)
+    {
+        foreach (TileMacro tile in GetComponentsInChildren<TileMacro>(true))
+        {
+            if (tile.Index == index)
+            {
+                return tile;
+            }
+        }
+        return null;
+    }
+
     public void CreateTraining()
     {
         Training.SetActive(true);

@@ -15,6 +15,15 @@ public static class GameObjectExtension
         return prefab == null ? null : (GameObject)Object.Instantiate(prefab, position, rotation);
     }
 
+    // Every widget under the object fades to the alpha (inactive ones too when asked).
+    public static void TweenAlphaInChildren(this GameObject go, float duration, float alpha, bool includeInactive)
+    {
+        foreach (UIWidget widget in go.GetComponentsInChildren<UIWidget>(includeInactive))
+        {
+            TweenAlpha.Begin(widget.gameObject, duration, alpha);
+        }
+    }
+
     public static void SetParentNGUI(this GameObject go, GameObject parent)
     {
         GenericTool.SetParentNGUI(go, parent);

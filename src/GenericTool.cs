@@ -35,6 +35,17 @@ public static class GenericTool
         tween.animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, overshoot), new Keyframe(0.8f, undershoot), new Keyframe(1, 1));
     }
 
+    /// <summary>
+    /// One bounce over the duration: the object's scale goes from high down to low and back.
+    /// </summary>
+    public static void TweenBumpBounce(GameObject go, float duration, float high, float low, bool ignoreTimeScale)
+    {
+        TweenScale tween = TweenScale.Begin(go, duration, Vector3.one);
+        tween.from = Vector3.zero;
+        tween.animationCurve = new AnimationCurve(new Keyframe(0, high), new Keyframe(0.5f, low), new Keyframe(1, high));
+        tween.ignoreTimeScale = ignoreTimeScale;
+    }
+
     // The components under the root, inactive ones too.
     public static List<T> GetComponentsInChildren<T>(Transform root)
     {

@@ -1,4 +1,6 @@
 using System.Collections;
+using System.Collections.Generic;
+using SimpleJSON;
 using UnityEngine;
 
 /// <summary>
@@ -30,12 +32,86 @@ public class LevelCreation : MonoBehaviour
     // The area whose tiles the map editor works on.
     public AreaBehavior EditedArea;
     public ChooseTerritoryFeedback ChooseTerritoryFeedback;
+    public Inventory Inventory;
+    // The level start's steps done so far.
+    public bool ShowFadeStarted;
+    public bool InitLevelFinished;
+    public bool PillagingAnimationFinished;
+    // The defence on the map: the units placed, as the inventory counts them.
+    public int MapCost;
 
     void Awake()
     {
         Instance = this;
         ChooseTerritoryFeedback = new ChooseTerritoryFeedback();
         ChooseTerritoryFeedback.Start();
+    }
+
+    /// <summary>
+    /// The level start: the screen fades in, the player's items take their tiles, then the
+    /// results of the raids on the player play: the stock drops, each destroyed item goes and is
+    /// replaced, and the level is saved.
+    /// </summary>
+    IEnumerator Start()
+    {
+        NetworkPlayer player = GameTools.Player;
+        CameraFade.StartAlphaFade(Color.black, true, 1f, 0f, null);
+        ShowFadeStarted = true;
+        Inventory = new Inventory(player.InventoryNode);
+        foreach (KeyValuePair<string, JSONNode> area in player.MapItems.ChildrenDict ?? new Dictionary<string, JSONNode>())
+        {
+            foreach (KeyValuePair<string, JSONNode> tile in area.Value.ChildrenDict)
+            {
+                MacroLevelCommon.Instance.AddItemToTile(MacroLevelCommon.Instance.Areas[int.Parse(area.Key)], tile.Value.AsInt, int.Parse(tile.Key));
+                InventoryItem item = Inventory.GetItemInfos(tile.Value.AsInt);
+                Inventory.usedItem[item]++;
+                item.CurrentCount++;
+            }
+        }
+        ForceUpdateCost();
+        InitLevelFinished = true;
+        // No pillaging animation plays here.
+        PillagingAnimationFinished = true;
+
+        StockDestructionAnimation raids = new StockDestructionAnimation();
+        yield return StartCoroutine(raids.PlayAnimation(player.Destructions));
+        if (raids.DestructionInfos != null)
+        {
+            foreach (DestructionInfo destruction in raids.DestructionInfos.ToArray())
+            {
+                StartCoroutine(raids.DestroyedFeedback(destruction));
+            }
+            yield return StartCoroutine(raids.WaitForRespawnFinished());
+        }
+    }
+
+    public void ForceUpdateCost()
+    {
+        MapCost = 0;
+        foreach (int used in Inventory.usedItem.Values)
+        {
+            MapCost += used;
+        }
+    }
+
+    /// <summary>
+    /// Adds the amount to the player's soft currency (money), or else to the hard one, and sends
+    /// it when save is set.
+    /// </summary>
+    public void ModifyPlayerMoney(int amount, bool soft, bool save)
+    {
+        if (soft)
+        {
+            GameTools.Player.Money += amount;
+        }
+        else
+        {
+            GameTools.Player.HardCurrency += amount;
+        }
+        if (save)
+        {
+            MacroLevelCommon.Instance.SaveLevel();
+        }
     }
 
     public IEnumerator AddPlayerXPAndCheckLevelUp(int xp)

@@ -26,6 +26,11 @@ public class NetworkPlayer
     public DailyQuestManager DailyQuestManager;
     // The highest difficulty owned by area id; difficulty 0 is the territory itself.
     public Dictionary<int, int> Territories = new Dictionary<int, int>();
+    // The results of the raids on the player since the last visit: "area count tile…" each.
+    public List<string> Destructions = new List<string>();
+    // The units owned by item index, and the items on the map's tiles by area index and tile.
+    public JSONNode InventoryNode;
+    public JSONNode MapItems;
 
     public NetworkPlayer(JSONNode node)
     {
@@ -40,6 +45,12 @@ public class NetworkPlayer
         ToolTipsNeeded = GameTools.GetListFromConcatID(node["tooltips"].AsInt, 2);
         ServerTime = node["server_time"] == null ? DateTime.MinValue : GameTools.ParseDate(node["server_time"].Value);
         TimeGetServerTime = Time.realtimeSinceStartup;
+        InventoryNode = node["inventory"];
+        MapItems = node["map_items"];
+        for (int i = 0; i < node["destructions"].Count; i++)
+        {
+            Destructions.Add(node["destructions"][i].Value);
+        }
         if (node["territories"].ChildrenDict != null)
         {
             foreach (KeyValuePair<string, JSONNode> territory in node["territories"].ChildrenDict)

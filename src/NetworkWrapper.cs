@@ -45,6 +45,12 @@ public class NetworkWrapper : MonoBehaviour
         UpdatePlayer("", "{\"level\": " + level + ", \"xp\": " + xp + "}", null);
     }
 
+    // The units owned by item index.
+    public void UpdatePlayerInventory(JSONNode inventory, Action<HttpServiceJSONCall.ConnectionState, JSONNode> callback)
+    {
+        UpdatePlayer("inventory", inventory.ToString(), callback);
+    }
+
     /// <summary>
     /// Merges the JSON into the logged-in player's member at the path ("" for the player itself).
     /// </summary>

@@ -77,9 +77,9 @@ public class VunglePlayVideo : MonoBehaviour
 	public void ClickEvent()
 	{
 		m_rewardWon = false;
-        StartCoroutine(PlayAd());
         // This blocks repeated taps until the ad starts or the flow ends.
         collider.enabled = false;
+        StartCoroutine(PlayAd());
     }
 	
 	void AdFinished()

@@ -32,6 +32,22 @@ namespace SimpleJSON
             }
         }
 
+        // An array's element, or a missing node.
+        public JSONNode this[int index]
+        {
+            get
+            {
+                JsonArray elements = m_node as JsonArray;
+                return new JSONNode(elements != null && index >= 0 && index < elements.Count ? elements[index] : null);
+            }
+        }
+
+        // How many elements or members the node has.
+        public int Count
+        {
+            get { return m_node is JsonArray ? m_node.AsArray().Count : m_node is JsonObject ? m_node.AsObject().Count : 0; }
+        }
+
         /// <summary>
         /// A string's text, a number or boolean as written, "" when missing.
         /// </summary>

@@ -47,12 +47,18 @@ public static class MacroMap
     /// </summary>
     public static PlayerServer Build(params int[] owned)
     {
+        return Build("", owned);
+    }
+
+    // With more of Bob's data, as JSON members after his territories.
+    public static PlayerServer Build(string data, params int[] owned)
+    {
         Engine.Reset();
         TerritoryDifficultySelector.DisableClick = false;
         TerritoryDifficultySelector.CurrentEditedArea.Clear();
         PlayerPrefs.SetString("Login", "Bob");
         string territories = string.Join(", ", owned.Select(id => "\"" + id + "\": 1"));
-        string player = "{\"name\": \"Bob\", \"level\": 1, \"xp\": 90, \"money\": 60, \"territories\": {" + territories + "}}";
+        string player = "{\"name\": \"Bob\", \"level\": 1, \"xp\": 90, \"money\": 60, \"territories\": {" + territories + "}" + data + "}";
         GameTools.Player = new NetworkPlayer(JSONNode.Parse(player));
         PlayerServer server = TestServer.Start("{\"Bob\": " + player + "}");
 
@@ -60,7 +66,11 @@ public static class MacroMap
         cameraUI.AddComponent<UIPanel>();
         Child(cameraUI, "Menu");
         Child(new GameObject("AnchorRight"), "ExtendZonePosition");
-        new GameObject("Camera").AddComponent<CreationCameraUpdater>();
+        GameObject camera = new GameObject("Camera");
+        camera.AddComponent<CreationCameraUpdater>();
+        camera.AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        cameraUI.AddComponent<Camera>();
         MacroLevelCommon common = new GameObject("MacroLevelCommon").AddComponent<MacroLevelCommon>();
         new GameObject("LevelCreation").AddComponent<LevelCreation>();
         GameObject map = new GameObject("Map");

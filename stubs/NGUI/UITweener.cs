@@ -14,6 +14,8 @@ public abstract class UITweener : MonoBehaviour
     public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
     public float duration = 1f;
     public Style style = Style.Once;
+    // Time is not scaled here, so this changes nothing.
+    public bool ignoreTimeScale;
 
     private float m_startTime;
 

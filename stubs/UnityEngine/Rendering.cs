@@ -109,8 +109,40 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// An orthographic camera looking along z: its square viewport spans twice orthographicSize
+    /// around its position.
+    /// </summary>
     public class Camera : Behaviour
     {
+        public float orthographicSize = 1f;
+
+        // The first camera tagged MainCamera.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Object camera in FindObjectsOfType(typeof(Camera)))
+                {
+                    if (((Camera)camera).gameObject.tag == "MainCamera")
+                    {
+                        return (Camera)camera;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 offset = position - transform.position;
+            return new Vector3(offset.x / (2 * orthographicSize) + 0.5f, offset.y / (2 * orthographicSize) + 0.5f, offset.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            return transform.position + new Vector3((position.x - 0.5f) * 2 * orthographicSize, (position.y - 0.5f) * 2 * orthographicSize, position.z);
+        }
     }
 
     public sealed class MaterialPropertyBlock
