@@ -46,6 +46,13 @@ public static class GenericTool
         tween.ignoreTimeScale = ignoreTimeScale;
     }
 
+    public static float GetDistanceWithoutYSq(Vector3 a, Vector3 b)
+    {
+        float x = a.x - b.x;
+        float z = a.z - b.z;
+        return x * x + z * z;
+    }
+
     // The components under the root, inactive ones too.
     public static List<T> GetComponentsInChildren<T>(Transform root)
     {

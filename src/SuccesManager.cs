@@ -22,6 +22,16 @@ public class SuccesManager
 
     public void AddVarData(string id, int amount)
     {
+        AddVarData(id, amount, true);
+    }
+
+    // When notify is set, the new value is announced in the log.
+    public void AddVarData(string id, int amount, bool notify)
+    {
         m_vars[id] = GetVarData(id) + amount;
+        if (notify)
+        {
+            UnityEngine.Debug.Log("Succes " + id + ": " + m_vars[id]);
+        }
     }
 }

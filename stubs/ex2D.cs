@@ -1,6 +1,12 @@
 // Stand-in for the ex2D sprite kit: an atlas is a list of named elements with their rectangles in
-// the atlas texture, and the material that draws them.
+// the atlas texture, and the material that draws them; a sprite has its colour.
 using UnityEngine;
+
+// A sprite: the kit draws it in its colour; nothing is drawn here.
+public class exSprite : MonoBehaviour
+{
+    public Color color = Color.white;
+}
 
 public class exAtlas : Object
 {

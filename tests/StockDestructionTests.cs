@@ -84,7 +84,7 @@ public class StockDestructionTests
             Assert.True(creation.BlockMapModification);
 
             Engine.Run(2.5f);
-            Assert.Equal(1, Tile(5).GetComponentsInChildren<MacroDropableItem>().Length);
+            Assert.Single(Tile(5).GetComponentsInChildren<MacroDropableItem>());
             Assert.Same(first, Tile(5).GetTileItem());
             Assert.Equal(new Vector3(0, 10, 0), first.transform.localPosition);
             Assert.Equal(3, creation.MapCost);

@@ -472,4 +472,13 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute
     {
     }
+
+    // An inspector heading: no inspector here.
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header)
+        {
+        }
+    }
 }

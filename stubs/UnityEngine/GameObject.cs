@@ -40,6 +40,11 @@ namespace UnityEngine
             get { return GetComponent<Collider>(); }
         }
 
+        public Renderer renderer
+        {
+            get { return GetComponent<Renderer>(); }
+        }
+
         public bool activeSelf
         {
             get { return m_activeSelf; }

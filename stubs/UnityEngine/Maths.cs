@@ -35,6 +35,17 @@ namespace UnityEngine
             return Euler(euler.x, euler.y, euler.z);
         }
 
+        /// <summary>
+        /// The rotation that turns the z axis along forward (up is taken as y).
+        /// </summary>
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
+            Vector3 f = forward.normalized;
+            float yaw = (float)(Math.Atan2(f.x, f.z) * 180 / Math.PI);
+            float pitch = (float)(-Math.Asin(Math.Max(-1, Math.Min(1, f.y))) * 180 / Math.PI);
+            return Euler(pitch, yaw, 0);
+        }
+
         public static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
@@ -171,6 +182,11 @@ namespace UnityEngine
         public static float Sqrt(float f)
         {
             return (float)Math.Sqrt(f);
+        }
+
+        public static float Abs(float f)
+        {
+            return Math.Abs(f);
         }
 
         public static float Pow(float f, float p)

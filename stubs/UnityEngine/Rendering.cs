@@ -85,8 +85,35 @@ namespace UnityEngine
         public Mesh mesh;
     }
 
-    public class Renderer : Component
+    public class Renderer : Behaviour
     {
+        // As in the engine, each renderer gets its own material on first use.
+        private Material m_material;
+
+        public Material material
+        {
+            get { return m_material ?? (m_material = new Material()); }
+            set { m_material = value; }
+        }
+    }
+
+    /// <summary>
+    /// The animation clips are not rebuilt: playing one records its name.
+    /// </summary>
+    public class Animation : Behaviour
+    {
+        private string m_playing;
+
+        public bool Play(string animation)
+        {
+            m_playing = animation;
+            return true;
+        }
+
+        public bool IsPlaying(string name)
+        {
+            return m_playing == name;
+        }
     }
 
     public class MeshRenderer : Renderer

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// One of the boss's canons.
+/// </summary>
+public class BossCanonMonoBehavior : MonoBehaviour
+{
+}

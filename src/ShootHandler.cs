@@ -1,0 +1,7 @@
+/// <summary>
+/// A unit's weapon: it shoots at ShootTarget.
+/// </summary>
+public class ShootHandler
+{
+    public Unit ShootTarget;
+}
