@@ -31,7 +31,7 @@ public class BattleTests
         Resources.Add(path, prefab);
         foreach (string child in children)
         {
-            MacroMap.Child(prefab, child);
+            Scene.Child(prefab, child);
         }
         return prefab;
     }

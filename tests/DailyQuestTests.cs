@@ -44,13 +44,6 @@ public class DailyQuestTests
         return saved;
     }
 
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     // A quest container as the panel's prefab holds it: every object and widget it names.
     private static GameObject AddContainer(string name)
     {
@@ -60,14 +53,14 @@ public class DailyQuestTests
         {
             if (field.FieldType == typeof(GameObject))
             {
-                field.SetValue(container, Child(go, field.Name));
+                field.SetValue(container, Scene.Child(go, field.Name));
             }
             else if (field.FieldType.IsSubclassOf(typeof(Component)))
             {
-                field.SetValue(container, Child(go, field.Name).AddComponent(field.FieldType));
+                field.SetValue(container, Scene.Child(go, field.Name).AddComponent(field.FieldType));
             }
         }
-        Child(container.FinishObj, "Label").AddComponent<UILabel>();
+        Scene.Add<UILabel>(container.FinishObj, "Label");
         container.XPRewardObj.AddComponent<UILabel>();
         container.SCRewardObj.AddComponent<UISprite>();
         container.HCRewardObj.AddComponent<UISprite>();

@@ -7,7 +7,7 @@ public class DifficultyPickerTests
 {
     private static GameObject Button(GameObject parent, string name)
     {
-        GameObject button = MacroMap.Child(parent, name);
+        GameObject button = Scene.Child(parent, name);
         button.AddComponent<Collider>();
         return button;
     }
@@ -15,19 +15,19 @@ public class DifficultyPickerTests
     // The picker as the area's prefab holds it: a preview, four stars and the picker's buttons.
     private static ShowDifficultySelector AddPicker(AreaBehavior area)
     {
-        GameObject root = MacroMap.Child(area.gameObject, "Camera");
+        GameObject root = Scene.Child(area.gameObject, "Camera");
         GameObject preview = Button(root, "Preview");
         preview.AddComponent<UISprite>();
         ShowDifficultySelector picker = preview.AddComponent<ShowDifficultySelector>();
         picker.DifficultiesStars = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
-            GameObject star = MacroMap.Child(root, "Star" + (i + 1));
+            GameObject star = Scene.Child(root, "Star" + (i + 1));
             star.transform.localPosition = new Vector3(5, 0, 0);
             star.AddComponent<UISprite>();
-            MacroMap.Add<UISprite>(star, "Dark");
+            Scene.Add<UISprite>(star, "Dark");
             TerritoryDifficultySelector selector = star.AddComponent<TerritoryDifficultySelector>();
-            selector.DifficultyViewer = MacroMap.Add<UISprite>(star, "Viewer");
+            selector.DifficultyViewer = Scene.Add<UISprite>(star, "Viewer");
             selector.DifficultySelector = picker;
             picker.DifficultiesStars[i] = star;
         }
@@ -37,20 +37,20 @@ public class DifficultyPickerTests
         }
         picker.ValidateButton = Button(root, "Validate");
         picker.CancelButton = Button(root, "Cancel");
-        picker.TrainingButton = MacroMap.Add<AttackMyselfButton>(root, "Training").gameObject;
-        picker.DifficultyBG = MacroMap.Child(root, "Background");
-        MacroMap.Add<UISprite>(picker.DifficultyBG, "Inline_color");
-        MacroMap.Add<UISprite>(picker.DifficultyBG, "Outline_color");
-        picker.CurrentDifficultyStars = new[] { MacroMap.Add<UISprite>(root, "CurrentStar").gameObject };
+        picker.TrainingButton = Scene.Add<AttackMyselfButton>(root, "Training").gameObject;
+        picker.DifficultyBG = Scene.Child(root, "Background");
+        Scene.Add<UISprite>(picker.DifficultyBG, "Inline_color");
+        Scene.Add<UISprite>(picker.DifficultyBG, "Outline_color");
+        picker.CurrentDifficultyStars = new[] { Scene.Add<UISprite>(root, "CurrentStar").gameObject };
         picker.TerritoryPrice = Button(root, "Price");
         picker.TerritoryPrice.AddComponent<LockTerritoryButton>();
-        MacroMap.Add<UILabel>(picker.TerritoryPrice, "text");
-        picker.TerritoryLock = MacroMap.Child(root, "TerritoryLock");
-        MacroMap.Child(picker.TerritoryLock, "Lock1");
-        MacroMap.Child(picker.TerritoryLock, "Lock2");
+        Scene.Add<UILabel>(picker.TerritoryPrice, "text");
+        picker.TerritoryLock = Scene.Child(root, "TerritoryLock");
+        Scene.Child(picker.TerritoryLock, "Lock1");
+        Scene.Child(picker.TerritoryLock, "Lock2");
         picker.inlineWidths = new[] { 10, 20, 30, 40 };
         picker.outlineWidths = new[] { 11, 21, 31 };
-        MacroMap.Child(new GameObject("FrontUI"), "AnchorTopRight");
+        Scene.Child(new GameObject("FrontUI"), "AnchorTopRight");
         Resources.Add("Macro3/Feedbacks/LabelChooseDifficulty", new GameObject("LabelChooseDifficulty"));
         Engine.Step(1f / 30);
         return picker;
@@ -144,8 +144,8 @@ public class DifficultyPickerTests
             ShowDifficultySelector picker = AddPicker(easy);
             Resources.Add("Territories/Level_Hard_1", null);
             Resources.Add("Territories/Level_Easy_0", MacroMap.AreaMap("Level_Easy_0", 0).gameObject);
-            MacroMap.Child((GameObject)Resources.Load("Territories/Level_Easy_0"), "Easy0");
-            MacroMap.Child((GameObject)Resources.Load("Territories/Level_Medium_1"), "Medium1");
+            Scene.Child((GameObject)Resources.Load("Territories/Level_Easy_0"), "Easy0");
+            Scene.Child((GameObject)Resources.Load("Territories/Level_Medium_1"), "Medium1");
             Click(picker.gameObject);
 
             Click(picker.DifficultiesStars[1]);

@@ -11,9 +11,9 @@ public class MacroBadgeTests
         {
             GameObject parent = new GameObject("Area");
             parent.transform.localPosition = new Vector3(0, -100, 0);
-            GameObject badge = MacroMap.Add<UISprite>(parent, "Cost").gameObject;
+            GameObject badge = Scene.Add<UISprite>(parent, "Cost").gameObject;
             badge.transform.localPosition = new Vector3(0, 20, 0);
-            MacroMap.Add<UISprite>(badge, "Coin");
+            Scene.Add<UISprite>(badge, "Coin");
             CostSprite cost = badge.AddComponent<CostSprite>();
             Engine.Step(1f / 30);
             Assert.All(badge.GetComponentsInChildren<UISprite>(), sprite => Assert.Equal(4176, sprite.depth));
@@ -38,7 +38,7 @@ public class MacroBadgeTests
             GameTools.Player.Xp = 0;
             DebriefMedal[] medals = Enumerable.Range(1, 3).Select(i =>
             {
-                DebriefMedal medal = MacroMap.Add<DebriefMedal>(area.gameObject, "Medal" + i);
+                DebriefMedal medal = Scene.Add<DebriefMedal>(area.gameObject, "Medal" + i);
                 medal.Area = area;
                 medal.XpWon = 10 * i;
                 medal.MedalsWon = i;

@@ -9,35 +9,23 @@ using UnityEngine;
 /// </summary>
 public static class MacroMap
 {
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
-    public static T Add<T>(GameObject parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
     // An area's map: centre, a decoration and a group of them, fixed decorations, locks, points.
     public static AreaBehavior AreaMap(string name, int areaId)
     {
         GameObject go = new GameObject(name);
         AreaBehavior area = go.AddComponent<AreaBehavior>();
         area.AreaId = areaId;
-        Child(go, "Center").transform.localPosition = new Vector3(10, 20, 0);
-        GameObject decorations = Child(go, "Decorations");
-        Add<UISprite>(decorations, "Tree");
-        Add<UISprite>(Child(decorations, "Rocks"), "Rock");
-        Add<UISprite>(Child(go, "Decorations_fix"), "Road");
-        Add<UISprite>(Child(go, "Locks"), "Lock");
-        area.PointsParent = Child(go, "Points");
-        Add<UISprite>(area.PointsParent, "Point");
-        area.Buttons = Child(go, "Buttons");
-        area.Training = Child(go, "Training");
-        area.CostSprite = Child(go, "Cost");
+        Scene.Child(go, "Center").transform.localPosition = new Vector3(10, 20, 0);
+        GameObject decorations = Scene.Child(go, "Decorations");
+        Scene.Add<UISprite>(decorations, "Tree");
+        Scene.Add<UISprite>(Scene.Child(decorations, "Rocks"), "Rock");
+        Scene.Add<UISprite>(Scene.Child(go, "Decorations_fix"), "Road");
+        Scene.Add<UISprite>(Scene.Child(go, "Locks"), "Lock");
+        area.PointsParent = Scene.Child(go, "Points");
+        Scene.Add<UISprite>(area.PointsParent, "Point");
+        area.Buttons = Scene.Child(go, "Buttons");
+        area.Training = Scene.Child(go, "Training");
+        area.CostSprite = Scene.Child(go, "Cost");
         return area;
     }
 
@@ -64,8 +52,8 @@ public static class MacroMap
 
         GameObject cameraUI = new GameObject("CameraUI");
         cameraUI.AddComponent<UIPanel>();
-        Child(cameraUI, "Menu");
-        Child(new GameObject("AnchorRight"), "ExtendZonePosition");
+        Scene.Child(cameraUI, "Menu");
+        Scene.Child(new GameObject("AnchorRight"), "ExtendZonePosition");
         GameObject camera = new GameObject("Camera");
         camera.AddComponent<CreationCameraUpdater>();
         camera.AddComponent<Camera>();
@@ -82,9 +70,9 @@ public static class MacroMap
                 common.Areas.Last().transform.parent = map.transform;
                 continue;
             }
-            WildArea wild = Child(map, "Level" + id).AddComponent<WildArea>();
+            WildArea wild = Scene.Child(map, "Level" + id).AddComponent<WildArea>();
             wild.AreaId = id;
-            Child(wild.gameObject, "Center");
+            Scene.Child(wild.gameObject, "Center");
         }
         foreach (TerritoryInfos infos in Enumerable.Range(1, 9).SelectMany(id => TerritoriesManager.Instance.GetTerritoryChoice(id).Territories))
         {
@@ -92,10 +80,10 @@ public static class MacroMap
         }
 
         GameObject label = new GameObject("LabelExtendZone");
-        GameObject slide = Child(label, "Slide");
+        GameObject slide = Scene.Child(label, "Slide");
         slide.AddComponent<TweenPosition>().enabled = false;
-        Add<UILabel>(slide, "Title");
-        Add<UILabel>(slide, "Text");
+        Scene.Add<UILabel>(slide, "Title");
+        Scene.Add<UILabel>(slide, "Text");
         Resources.Add("Macro3/Feedbacks/LabelExtendZone", label);
         GameObject lockPrefab = new GameObject("Lock");
         lockPrefab.AddComponent<LockTerritoryButton>();

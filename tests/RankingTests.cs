@@ -9,18 +9,6 @@ public class RankingTests
 {
     private const string Players = "{\"Bob\": {\"name\": \"Bob\", \"player_color\": 4, \"game_version\": \"1.0\"}, \"Carl\": {\"name\": \"Carl\", \"player_color\": 1, \"game_version\": \"1.2\"}}";
 
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
-    private static T Widget<T>(GameObject parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
     // A row of the ranking as its prefab holds it; Bob (colour 1) is the local player.
     private static RankingUIEntryContainer AddRow()
     {
@@ -29,22 +17,22 @@ public class RankingTests
         PlayerPrefs.SetString("PlayerColor", "0;0.4;1;1");
         GameObject go = new GameObject("Row");
         RankingUIEntryContainer row = go.AddComponent<RankingUIEntryContainer>();
-        row.NameLabel = Widget<UILabel>(go, "Name");
-        row.EloLabel = Widget<UILabel>(Child(go, "Score"), "Elo");
-        row.TitleLabel = Widget<UILabel>(go, "TitleLabel");
-        row.TitleSprite = Widget<UISprite>(go, "TitleSprite");
-        row.SpriteToColor = Widget<UISprite>(go, "Color");
-        row.SelfOutline = Widget<UISprite>(go, "SelfOutline").gameObject;
-        row.Background = Widget<UISprite>(go, "Background");
+        row.NameLabel = Scene.Add<UILabel>(go, "Name");
+        row.EloLabel = Scene.Add<UILabel>(Scene.Child(go, "Score"), "Elo");
+        row.TitleLabel = Scene.Add<UILabel>(go, "TitleLabel");
+        row.TitleSprite = Scene.Add<UISprite>(go, "TitleSprite");
+        row.SpriteToColor = Scene.Add<UISprite>(go, "Color");
+        row.SelfOutline = Scene.Add<UISprite>(go, "SelfOutline").gameObject;
+        row.Background = Scene.Add<UISprite>(go, "Background");
         row.SelfColor = Color.white;
         row.OtherColor = Color.black;
-        row.UpIndicator = Widget<UILabel>(Child(go, "Up"), "Label").transform.parent.gameObject;
-        row.DownIndicator = Widget<UILabel>(Child(go, "Down"), "Label").transform.parent.gameObject;
-        row.EqualIndicator = Child(go, "Equal");
-        row.Medals = new List<UISprite> { Widget<UISprite>(go, "Medal1"), Widget<UISprite>(go, "Medal2"), Widget<UISprite>(go, "Medal3") };
-        row.GoldName = Widget<UILabel>(go, "GoldName").gameObject;
-        row.PlatiniumName = Widget<UILabel>(go, "PlatinumName").gameObject;
-        row.Zoom = Child(go, "Zoom");
+        row.UpIndicator = Scene.Add<UILabel>(Scene.Child(go, "Up"), "Label").transform.parent.gameObject;
+        row.DownIndicator = Scene.Add<UILabel>(Scene.Child(go, "Down"), "Label").transform.parent.gameObject;
+        row.EqualIndicator = Scene.Child(go, "Equal");
+        row.Medals = new List<UISprite> { Scene.Add<UISprite>(go, "Medal1"), Scene.Add<UISprite>(go, "Medal2"), Scene.Add<UISprite>(go, "Medal3") };
+        row.GoldName = Scene.Add<UILabel>(go, "GoldName").gameObject;
+        row.PlatiniumName = Scene.Add<UILabel>(go, "PlatinumName").gameObject;
+        row.Zoom = Scene.Child(go, "Zoom");
         return row;
     }
 
@@ -159,7 +147,7 @@ public class RankingTests
     {
         Engine.Reset();
         GameObject prompt = new GameObject("SoftUpgrade");
-        prompt.AddComponent<SoftUpgrade>().Text = Widget<UILabel>(prompt, "Text");
+        prompt.AddComponent<SoftUpgrade>().Text = Scene.Add<UILabel>(prompt, "Text");
         Resources.Add("SoftUpgrade", prompt);
         RankingUIEntryContainer nobody = AddRow();
         nobody.Initialise(Entry("Nobody", 10, null, 0));

@@ -8,19 +8,12 @@ public class RatePopupTests
     {
         GameObject prefab = new GameObject("GenericPopup");
         GenericPopup popup = prefab.AddComponent<GenericPopup>();
-        popup.Title = Child(prefab, "Title").AddComponent<UILabel>();
-        popup.Text = Child(prefab, "Text").AddComponent<UILabel>();
-        popup.YesButton = Child(prefab, "Yes");
-        popup.NoButton = Child(prefab, "No");
-        popup.LaterButton = Child(prefab, "Later");
+        popup.Title = Scene.Add<UILabel>(prefab, "Title");
+        popup.Text = Scene.Add<UILabel>(prefab, "Text");
+        popup.YesButton = Scene.Child(prefab, "Yes");
+        popup.NoButton = Scene.Child(prefab, "No");
+        popup.LaterButton = Scene.Child(prefab, "Later");
         Resources.Add("GenericPopup", prefab);
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
     }
 
     [Theory]

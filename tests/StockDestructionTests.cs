@@ -11,16 +11,16 @@ public class StockDestructionTests
         PlayerServer server = MacroMap.Build(", \"inventory\": {\"4\": " + stock + "}, \"map_items\": {\"1\": {\"5\": 4, \"6\": 4, \"7\": 4}}, \"destructions\": " + raids, 1, 2);
         for (int index = 5; index <= 7; index++)
         {
-            MacroMap.Add<TileMacro>(MacroLevelCommon.Instance.Areas[1].gameObject, "Tile" + index).Index = index;
+            Scene.Add<TileMacro>(MacroLevelCommon.Instance.Areas[1].gameObject, "Tile" + index).Index = index;
         }
         GameObject item = new GameObject("Tank");
         MacroDropableItem dropable = item.AddComponent<MacroDropableItem>();
         dropable.ItemInfos = new InventoryItem();
         dropable.ItemInfos.Index = 4;
         dropable.ItemInfos.PositionOffset = new Vector3(0, 10, 0);
-        dropable.Smoke = MacroMap.Child(item, "Smoke");
+        dropable.Smoke = Scene.Child(item, "Smoke");
         dropable.Smoke.SetActive(false);
-        MacroMap.Add<UISprite>(item, "Sprite");
+        Scene.Add<UISprite>(item, "Sprite");
         Resources.Add("Macro3/Items/4", item);
         new GameObject("StockStart").transform.position = new Vector3(100, 200, 0);
         new GameObject("StockEnd").transform.position = new Vector3(100, 150, 0);

@@ -9,20 +9,20 @@ public class VungleTests
         Vungle.Reset();
         MenuDisableOtherTask.PieceDrop = 0;
         GameObject account = new GameObject("Account");
-        VunglePlayVideo video = MacroMap.Add<VunglePlayVideo>(account, "Video");
+        VunglePlayVideo video = Scene.Add<VunglePlayVideo>(account, "Video");
         video.gameObject.AddComponent<Collider>();
         video.MoneyAmoung = new Vector2(10, 20);
         video.ShopRoot = account.AddComponent<ShopRootUI>();
-        video.VungleButton = MacroMap.Add<ShopCategoryButton>(account, "VideoTab");
+        video.VungleButton = Scene.Add<ShopCategoryButton>(account, "VideoTab");
         video.VungleButton.gameObject.AddComponent<Collider>();
-        video.SoftCurrencyLabel = MacroMap.Add<UILabel>(account, "Soft");
+        video.SoftCurrencyLabel = Scene.Add<UILabel>(account, "Soft");
         video.SoftCurrencyLabel.text = "60";
-        video.HardCurrencyLabel = MacroMap.Add<UILabel>(account, "Hard");
+        video.HardCurrencyLabel = Scene.Add<UILabel>(account, "Hard");
         video.HardCurrencyLabel.text = "0";
         foreach (string type in new[] { "Weak", "Strong" })
         {
-            MacroMap.Add<TweenScale>(account, type + "Light").enabled = false;
-            MacroMap.Child(account, type + "Title");
+            Scene.Add<TweenScale>(account, type + "Light").enabled = false;
+            Scene.Child(account, type + "Title");
         }
         Engine.Step(1f / 30);
         return video;
