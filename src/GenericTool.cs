@@ -12,8 +12,7 @@ public static class GenericTool
     public static void TweenScaleBumpIn(GameObject go, Vector3 scale)
     {
         go.transform.localScale = Vector3.zero;
-        TweenScale tween = TweenScale.Begin(go, 0.3f, scale);
-        tween.animationCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.7f, 1.15f), new Keyframe(1, 1));
+        TweenScaleBump(go, scale, 0.3f, 1.15f, 1f);
     }
 
     /// <summary>

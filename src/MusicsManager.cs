@@ -1,17 +1,15 @@
 /// <summary>
-/// The game's music: one plays at a time.
+/// The game's music, which the audio plug-in plays one at a time.
 /// </summary>
 public class MusicsManager
 {
     public static readonly MusicsManager Instance = new MusicsManager();
 
-    public string CurrentMusic;
-
     public void PauseCurrentMusic()
     {
-        if (CurrentMusic != null)
+        if (AudioController.CurrentMusic != null)
         {
-            AudioController.Stop(CurrentMusic);
+            AudioController.Stop(AudioController.CurrentMusic);
         }
     }
 }

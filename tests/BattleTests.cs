@@ -7,19 +7,50 @@ using Xunit;
 // A soldier as the game's soldier prefabs hold one: it stands and takes hits.
 public class TestSoldier : Unit
 {
-    public override float Spacing => 1f;
-    public override float Radius => 1f;
-    public override bool HasDestination => false;
-    public override void Stop() { }
-    public override bool UpdateInternal(bool stopMove) => false;
-    public override void Shoot() { }
-    protected override void InternalKill() => Squad.Remove(this);
-    protected override void InternalHit() { }
+    public override float Spacing
+    {
+        get { return 1f; }
+    }
+
+    public override float Radius
+    {
+        get { return 1f; }
+    }
+
+    public override bool HasDestination
+    {
+        get { return false; }
+    }
+
+    public override void Stop()
+    {
+    }
+
+    public override bool UpdateInternal(bool stopMove)
+    {
+        return false;
+    }
+
+    public override void Shoot()
+    {
+    }
+
+    protected override void InternalKill()
+    {
+        Squad.Remove(this);
+    }
+
+    protected override void InternalHit()
+    {
+    }
 }
 
 public class TestSoldierBehaviour : UnitMonoBehaviour
 {
-    protected override Unit CreateUnit() => new TestSoldier();
+    protected override Unit CreateUnit()
+    {
+        return new TestSoldier();
+    }
 }
 
 public class BattleTests
