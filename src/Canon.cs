@@ -214,11 +214,9 @@ public class Canon : Unit
 	{
 		Vector3 vector = this.m_targetTransform.position - this.Position;
 		vector.y = 0f;
-		// The slope z/x is infinite when the aim is exactly along z.
-		float num = vector.z / vector.x;
-		float num2 = this.m_targetTransform.position.z - num * this.m_targetTransform.position.x;
-		float num3 = Mathf.Abs(num * pointPosition.x - pointPosition.z + num2);
-		float num4 = Mathf.Sqrt(num * num + 1f);
+		float num2 = vector.x * this.m_targetTransform.position.z - vector.z * this.m_targetTransform.position.x;
+		float num3 = Mathf.Abs(vector.z * pointPosition.x - vector.x * pointPosition.z + num2);
+		float num4 = vector.magnitude;
 		vector.Normalize();
 		float num5 = this.m_canon.Range + 0.5f;
 		Vector3 vector2 = this.Position + vector * num5;

@@ -50,6 +50,8 @@ public class DailyQuestContainer : MonoBehaviour
     public TextAsset File;
 
     private bool m_initialised;
+    // The stamp's place on the card, which each random offset starts from.
+    private Vector3 m_finishPosition;
 
     /// <summary>
     /// Assumes DailyQuest is set first, as DailyQuestPanelControl does; SuccessAnimation calls this
@@ -57,6 +59,10 @@ public class DailyQuestContainer : MonoBehaviour
     /// </summary>
     public void Initialise()
     {
+        if (!m_initialised)
+        {
+            m_finishPosition = FinishObj.transform.localPosition;
+        }
 
         UIState = DailyQuest.State;
 
@@ -151,8 +157,7 @@ public class DailyQuestContainer : MonoBehaviour
         FinishObj.GetComponentInChildren<UILabel>().color = GameTools.PlayerColor;
         // Random tilt of -10 to 9 degrees, so the stamp looks hand-placed.
         FinishObj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, UnityEngine.Random.Range(-10, 10)));
-        // Adds to the current position, so each call to this moves the stamp further.
-        FinishObj.transform.localPosition += new Vector3(UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-10, 20), 0);
+        FinishObj.transform.localPosition = m_finishPosition + new Vector3(UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-10, 20), 0);
 
         RewardCountLabel.color = oldRewardColor;
         XSprite.GetComponentsInChildren<UIWidget>().ToList().ForEach(c => c.color = oldRewardColor);

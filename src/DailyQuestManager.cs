@@ -289,7 +289,7 @@ public class DailyQuestManager
         {
             SuccesManager.Instance.AddVarData("AP028", 1);
         }
-        
+        m_lastSuccesDate = serverTime;
     }
 
     public void CheckParticularAdvanceQuest(string mission, int newIndex)

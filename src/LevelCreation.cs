@@ -120,15 +120,16 @@ public class LevelCreation : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds the XP to the player and sends it; a level gained while a wild area is available
-    /// starts the territory choice, which runs this check again when it ends.
+    /// Adds the XP to the player and sends it; each level gained while a wild area is available
+    /// starts its own territory choice, which runs this check again when it ends.
     /// </summary>
     public IEnumerator CheckLevelUp(int xp)
     {
         NetworkPlayer player = GameTools.Player;
         player.Xp += xp;
         bool levelGained = false;
-        while (player.Xp >= player.Level * XpPerLevel)
+        bool areaAvailable = TerritoriesManager.Instance.GetAreasAvailable().Count > 0;
+        while (!(levelGained && areaAvailable) && player.Xp >= player.Level * XpPerLevel)
         {
             player.Level++;
             levelGained = true;
@@ -137,7 +138,7 @@ public class LevelCreation : MonoBehaviour
         {
             NetworkWrapper.Instance.UpdatePlayerXP(player.Level, player.Xp);
         }
-        if (levelGained && TerritoriesManager.Instance.GetAreasAvailable().Count > 0)
+        if (levelGained && areaAvailable)
         {
             State = LevelCreationState.ChooseTerritory;
             yield return StartCoroutine(ChooseTerritoryFeedback.ChooseArea());

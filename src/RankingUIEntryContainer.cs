@@ -81,12 +81,8 @@ public class RankingUIEntryContainer : MonoBehaviour, System.IComparable<Ranking
         NameLabel.LocalisationAvailable = false;
 		NameLabel.text = m_name;
         EloLabel.text = m_elo.ToString();
-        // A zero score hides the label's parent, not just the text. Nothing in this class shows it
-        // again.
-        if (m_elo == 0)
-        {
-            EloLabel.transform.parent.gameObject.SetActive(false);
-        }
+        // A zero score hides the label's parent, not just the text; any other score shows it again.
+        EloLabel.transform.parent.gameObject.SetActive(m_elo != 0);
 
         SpriteToColor.color = ColorTool.GetColorFromIndex(m_colorID);
 

@@ -25,6 +25,14 @@ public class VunglePlayVideo : MonoBehaviour
         Vungle.onLogEvent += onVungleLog;
 	}
 
+	private void OnDestroy()
+	{
+		Vungle.onAdEndedEvent -= VungleNone;
+		Vungle.onAdViewedEvent -= Vungle_onAdViewedEvent;
+        Vungle.onAdStartedEvent -= onAdStartedEvent;
+        Vungle.onLogEvent -= onVungleLog;
+	}
+
     private void onVungleLog(string log)
     {
 

@@ -145,6 +145,8 @@ public class BattleTests
         Engine.Step(1f / 30);
         Assert.Equal(1.414f, canon.GetDistanceToLine(new Vector3(3, 0, 5)), 3);
         Assert.Equal(float.MaxValue, canon.GetDistanceToLine(new Vector3(20, 0, 0)));
+        new GameObject("TargetCanon_1_1").transform.position = new Vector3(80, 0, 30);
+        Assert.Equal(2f, ((Canon)Canon.Create(new Vector3(80, 0, 0), 1, 1, 1).FirstUnit).GetDistanceToLine(new Vector3(82, 0, 5)), 3);
 
         canon.Hit(30);
         Assert.Equal(0.7f, canon.GameObject.transform.Find("Visual").GetComponent<MeshRenderer>().material.GetColor("_TheirColor").a, 3);

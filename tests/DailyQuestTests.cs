@@ -126,6 +126,7 @@ public class DailyQuestTests
             DailyQuestSingleton.Instance.PushDailyQuest(DailyQuestSingleton.DestroyTank);
             Assert.Equal(SuccesState.Unlocked, quests[1].State);
             Assert.Equal(2, SuccesManager.Instance.GetVarData("AP027"));
+            Assert.Equal(6, SuccesManager.Instance.GetVarData("AP028"));
 
             LevelAttack.PlayerToAttack = GameTools.Player;
             DailyQuestSingleton.Instance.SetSpecificInfo("M3011", 0);
@@ -219,6 +220,11 @@ public class DailyQuestTests
             Assert.Equal(SuccesState.Completed, container.DailyQuest.State);
             Assert.Equal(xp + 50, ScoringLevel.XPToAdd);
             Assert.True(container.FinishObj.activeSelf);
+            for (int i = 0; i < 20; i++)
+            {
+                container.Initialise();
+            }
+            Assert.InRange(container.FinishObj.transform.localPosition.y, -10, 20);
             Assert.False(container.RewardButton.gameObject.activeSelf);
             Assert.Equal(2, (int)Saved(server, "M2016", 2)["state_id"]);
         }

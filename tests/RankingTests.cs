@@ -85,6 +85,8 @@ public class RankingTests
 
         Assert.Equal(ColorTool.GetColorFromIndex(1), row.SpriteToColor.color);
         Assert.False(row.EloLabel.transform.parent.gameObject.activeSelf);
+        row.Initialise(Entry("Carl", 1234, null, 0));
+        Assert.True(row.EloLabel.transform.parent.gameObject.activeSelf);
         Assert.False(row.SelfOutline.activeSelf);
         Assert.Equal(Color.black, row.Background.color);
         Assert.True(row.Zoom.activeSelf);

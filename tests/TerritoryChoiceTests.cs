@@ -54,15 +54,15 @@ public class TerritoryChoiceTests
             Click(wild.LockTerritoryObj);
             area = GameObject.Find("Level5").GetComponent<AreaBehavior>();
             Engine.Run(1.5f);
-            GameTools.Player.Xp += 100;
+            GameTools.Player.Xp += 200;
             Click(area.GetComponentInChildren<ButtonValidate>().gameObject);
             Assert.True(area.Buttons.activeSelf);
             Assert.True(area.Training.activeSelf);
             Assert.Equal(2, SuccesManager.Instance.GetVarData("AP013"));
             Assert.False(creation.WaitingAreaExtension);
-            TestServer.RunUntil(() => (int?)TestServer.Player(server)["territories"]?["5"] == 1 && (int)TestServer.Player(server)["xp"] == 210);
+            TestServer.RunUntil(() => (int?)TestServer.Player(server)["territories"]?["5"] == 1 && (int)TestServer.Player(server)["xp"] == 310);
             Assert.Equal(1, (int)TestServer.Player(server)["territories"]["5"]);
-            Assert.Equal(210, (int)TestServer.Player(server)["xp"]);
+            Assert.Equal(310, (int)TestServer.Player(server)["xp"]);
             Assert.Equal(2, (int)TestServer.Player(server)["level"]);
 
             Engine.Run(1.5f);

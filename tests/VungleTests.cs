@@ -35,6 +35,8 @@ public class VungleTests
         {
             VunglePlayVideo video = AddVideoButton();
             Vungle.AdAvailable = true;
+            Object.Destroy(Object.Instantiate(video.gameObject));
+            Engine.Step(1f / 30);
 
             video.ClickEvent();
             Assert.Equal(1, Vungle.AdsPlayed);
