@@ -206,7 +206,7 @@ public class Canon : Unit
 	}
 
 	/// <summary>
-	/// Returns the horizontal distance from a point to the aim line, using slope-intercept form.
+	/// Returns the horizontal distance from a point to the line through the target along the aim.
 	/// Returns float.MaxValue when the point is out of range of either the canon or the far end of
 	/// the line, or when the canon is dead.
 	/// </summary>
