@@ -152,8 +152,8 @@ public class Canon : Unit
 		this.m_canon = base.GameObject.GetComponent<CanonMonoBehavior>();
 		base.GameObject.transform.position = position;
 		base.Position = position;
-		// Aiming and the warning setup happen only when a column was given.
-		if (this.m_columnToDefend != -1)
+		// Aiming and the warning setup happen when a column was given, or when no direction was.
+		if (this.m_columnToDefend != -1 || !this.m_direction.HasValue)
 		{
 			if (!this.m_direction.HasValue)
 			{

@@ -356,9 +356,9 @@ public class ChooseTerritoryFeedback {
     }
 
     /// <summary>
-    /// Squashes Y to height, then tweens back to the current scale along a curve that is built once
-    /// and shared: 0 at the start, 1.5 at 60%, 0.9 at 90% and 1 at the end. With duration 0.5 and
-    /// height 0, Y peaks at 1.5 times its final value after 0.3 s.
+    /// Squashes Y to height, then tweens back to the current scale along the given curve, or else one
+    /// that is built once and shared: 0 at the start, 1.5 at 60%, 0.9 at 90% and 1 at the end. With
+    /// duration 0.5 and height 0, Y peaks at 1.5 times its final value after 0.3 s.
     /// </summary>
     public static void DecorationBumpScale(GameObject deco, float duration, float height = 0f, bool hasSprite = true, AnimationCurve scaleCurve = null) {
         if (scaleCurve == null) {
@@ -373,7 +373,7 @@ public class ChooseTerritoryFeedback {
             Vector3 finalScale = deco.transform.localScale;
             deco.transform.localScale = new Vector3(deco.transform.localScale.x, height, deco.transform.localScale.z);
             TweenScale scale = TweenScale.Begin(deco, duration, finalScale);
-            scale.animationCurve = s_curveAnimation;
+            scale.animationCurve = scaleCurve;
         } else {
             // An object without its own sprite is a group, so each direct child bumps on its own.
             for (int i = 0; i < deco.transform.childCount; i++) {
@@ -381,7 +381,7 @@ public class ChooseTerritoryFeedback {
                 Vector3 finalScale = child.transform.localScale;
                 child.transform.localScale = new Vector3(child.transform.localScale.x, height, child.transform.localScale.z);
                 TweenScale scale = TweenScale.Begin(child.gameObject, duration, finalScale);
-                scale.animationCurve = s_curveAnimation;
+                scale.animationCurve = scaleCurve;
             }
         }
     }

@@ -70,9 +70,10 @@ public class DailyQuestContainer : MonoBehaviour
         // passed as a label parameter.
         if (DailyQuest.QuestColor != -1)
         {
-            // AddComponent runs on every call, so calling this again adds another
-            // UILabelParameters to the title.
-            UILabelParameters TitleLabel = this.Title.gameObject.AddComponent<UILabelParameters>();
+            // A second call reuses the title's UILabelParameters.
+            UILabelParameters TitleLabel = this.Title.GetComponent<UILabelParameters>();
+            if (TitleLabel == null)
+                TitleLabel = this.Title.gameObject.AddComponent<UILabelParameters>();
             TitleLabel.Parameters = new List<string>();
             string question = TranslationBase.Instance.GetTranslationFor("Color_" + DailyQuest.QuestColor);
             TitleLabel.Parameters.Add(question);

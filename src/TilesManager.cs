@@ -171,7 +171,8 @@ public class TilesManager : MonoBehaviour
         }
         // Needs m_atlas to be set, and m_atlas.elements to hold at least one element.
         createUV(m_atlas.elements[0].coords);
-        m_generatedMesh = new Mesh();
+        if (m_generatedMesh == null)
+            m_generatedMesh = new Mesh();
         int nbVertex = m_tiles.Count * m_mesh.vertices.Length;
         Vector3[] vertex = new Vector3[nbVertex];
         Vector2[] mesh_uv = new Vector2[nbVertex];
@@ -278,6 +279,9 @@ public class TilesManager : MonoBehaviour
 
     void RepaintGeneratedMesh()
     {
+        // No merged mesh without an atlas, or when a child MeshRenderer draws the tiles.
+        if (m_generatedMesh == null)
+            return;
         materialProperty.Clear();
         Graphics.DrawMesh(m_generatedMesh, transform.position, transform.rotation,  m_atlas.material, 0, null, 0, materialProperty);
     }
@@ -572,7 +576,8 @@ public class TilesManager : MonoBehaviour
             Vector3.zero,
             Vector3.zero
         };
-        m_editorSquareMesh = new Mesh();
+        if (m_editorSquareMesh == null)
+            m_editorSquareMesh = new Mesh();
         m_editorSquareMesh.vertices = vertex;
         m_editorSquareMesh.uv = uv;
         m_editorSquareMesh.normals = normals;

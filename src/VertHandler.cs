@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 // This script must be attached to a GameObject that has a MeshFilter
@@ -57,8 +58,8 @@ public class VertHandler : MonoBehaviour
 	// This method is called once per frame.
 	void Update()
 	{
-		// Find all the game objects in the scene tagged "handle".
-		handles = GameObject.FindGameObjectsWithTag("handle");
+		// Find this game object's children tagged "handle", in the order they were made.
+		handles = transform.Cast<Transform>().Where(t => t.gameObject.tag == "handle").Select(t => t.gameObject).ToArray();
 		
 		// Loop through each vertex.
 		for (int i = 0; i < verts.Length; i++)
@@ -77,8 +78,8 @@ public class VertHandler : MonoBehaviour
 
 	private void ClearAll()
 	{
-		// Find all the game objects in the scene tagged "handle".
-		GameObject[] subs = GameObject.FindGameObjectsWithTag("handle");
+		// Find this game object's children tagged "handle".
+		GameObject[] subs = transform.Cast<Transform>().Where(t => t.gameObject.tag == "handle").Select(t => t.gameObject).ToArray();
 		
 		// Loop through all these game objects.
 		foreach (GameObject sub in subs)

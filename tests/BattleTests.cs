@@ -159,6 +159,7 @@ public class BattleTests
         Unit lost = Canon.Create(Vector3.zero, 1, 5, 0).FirstUnit;
         Assert.Contains("can't find TargetCanon_5_0", UnityEngine.Debug.Lines);
         Assert.Equal(270f, lost.GameObject.transform.eulerAngles.y, 2);
+        Assert.Equal(270f, Canon.Create(Vector3.zero, 1).GameObject.transform.eulerAngles.y, 2);
 
         Canon.Create(new Vector3(100, 0, 0), 1, new Vector3(0, 0, -1));
         AddPlayerUnit(100, -5);

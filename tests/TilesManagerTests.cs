@@ -142,7 +142,7 @@ public class TilesManagerTests
 
         Engine.Step(1f / 30);
 
-        Assert.Equal("Tile manager bad Configuration", UnityEngine.Debug.Lines[0]);
+        Assert.Equal("Tile manager bad Configuration", Assert.Single(UnityEngine.Debug.Lines));
     }
 
     private static TilesManager Map(params TileParameter[] tiles)

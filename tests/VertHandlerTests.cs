@@ -24,6 +24,11 @@ public class VertHandlerTests
         Engine.Step(1f / 30);
         Assert.Equal(new Vector3(1, 2, 0), mesh.vertices[1]);
         Assert.Equal(new Vector3(0, 0, 1), mesh.vertices[2]);
+        GameObject other = new GameObject("Other");
+        other.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new Vector3[3] };
+        other.AddComponent<VertHandler>();
+        Engine.Step(1f / 30);
+        Assert.Equal(new Vector3(1, 2, 0), mesh.vertices[1]);
 
         handler.enabled = false;
         Assert.Equal(0, shape.transform.childCount);
