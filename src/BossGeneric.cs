@@ -71,21 +71,21 @@ public class BossGeneric : Unit
 		GameObject unit = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/BossGeneric"), spawnPoint.transform.position, Quaternion.identity);
 		GameObject legs = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/Legs2"));
 		GameObject body = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/Body2"));
-		GameObject item = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/LongCanon0"));
-		GameObject item2 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/CloseCanon0"));
-		GameObject item3 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/CloseCanon1"));
-		BossLegsMonoBehavior component = legs.GetComponent<BossLegsMonoBehavior>();
-		BossBodyMonoBehavior component2 = body.GetComponent<BossBodyMonoBehavior>();
+		GameObject longCanon = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/LongCanon0"));
+		GameObject closeCanon0 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/CloseCanon0"));
+		GameObject closeCanon1 = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("BossGeneric/CloseCanon1"));
+		BossLegsMonoBehavior legsBehavior = legs.GetComponent<BossLegsMonoBehavior>();
+		BossBodyMonoBehavior bodyBehavior = body.GetComponent<BossBodyMonoBehavior>();
 		body.transform.parent = unit.transform;
 		legs.transform.parent = unit.transform;
 		legs.transform.localPosition = Vector3.zero;
-		body.transform.position = component.PositionBody.position;
-		item.transform.parent = body.transform;
-		item.transform.position = component2.PositionMainCanon.position;
-		item2.transform.parent = body.transform;
-		item2.transform.position = component2.PositionCanons[0].position;
-		item3.transform.parent = body.transform;
-		item3.transform.position = component2.PositionCanons[1].position;
+		body.transform.position = legsBehavior.PositionBody.position;
+		longCanon.transform.parent = body.transform;
+		longCanon.transform.position = bodyBehavior.PositionMainCanon.position;
+		closeCanon0.transform.parent = body.transform;
+		closeCanon0.transform.position = bodyBehavior.PositionCanons[0].position;
+		closeCanon1.transform.parent = body.transform;
+		closeCanon1.transform.position = bodyBehavior.PositionCanons[1].position;
 		// The boss is wrapped in a squad of its own, and the squad's own shooting is turned off.
 		Squad squad = SoldiersManager.Instance.CreateASquadOf(unit, 100, spawnPoint.transform.position, null, 0, true, string.Empty, false, false, false, false);
 		squad.DisableShoot = true;
@@ -143,23 +143,23 @@ public class BossGeneric : Unit
 		}
 		this.m_currentWaypoint = 0;
 		this.m_path.ClearCorners();
-		bool flag;
+		bool pathFound;
 		// Outside boss mode the path follows the navmesh; in boss mode it is a straight two-point
 		// line that always counts as found.
 		if (!ClassicGameplay.Instance.BossModeActive)
 		{
-			flag = NavMesh.CalculatePath(this.Position, destination, SoldiersManager.NavmeshPassableMask, this.m_path.NavPath);
+			pathFound = NavMesh.CalculatePath(this.Position, destination, SoldiersManager.NavmeshPassableMask, this.m_path.NavPath);
 		}
 		else
 		{
-			flag = true;
+			pathFound = true;
 			this.m_path = new NavMeshPathWrapper(new Vector3[]
 			{
 				this.Position,
 				destination
 			}, NavMeshPathStatus.PathComplete);
 		}
-		if (flag)
+		if (pathFound)
 		{
 			// The first corner is the current position, so it is dropped. A path with fewer than
 			// two corners has nowhere to go and is treated as a failure.
@@ -173,7 +173,7 @@ public class BossGeneric : Unit
 			else
 			{
 				this.m_waypoints = null;
-				flag = false;
+				pathFound = false;
 			}
 		}
 		else
@@ -183,7 +183,7 @@ public class BossGeneric : Unit
 		this.Destination = destination;
 		this.m_animationState = BossGeneric.AnimationState.PrepareMoving;
 		this.m_isSlowing = false;
-		return flag;
+		return pathFound;
 	}
 
 	public override void FindTarget(List<Squad> squadsInRange)
@@ -210,24 +210,24 @@ public class BossGeneric : Unit
 			this.m_unitsToShoot.AddRange(squadsInRange[i].Units);
 		}
 		this.Target = null;
-		Vector3 vector = Vector3.zero;
-		Vector3 zero = Vector3.zero;
-		float num = float.MaxValue;
+		Vector3 toUnit = Vector3.zero;
+		Vector3 toNearest = Vector3.zero;
+		float nearestDistanceSq = float.MaxValue;
 		// Takes the nearest unit inside shoot range. Null entries are skipped.
 		for (int j = 0; j < this.m_unitsToShoot.Count; j++)
 		{
 			Unit unit = this.m_unitsToShoot[j];
-			if (!(unit == null))
+			if (unit != null)
 			{
-				vector = unit.Position - this.Position;
-				vector.y = 0f;
-				float sqrMagnitude = vector.sqrMagnitude;
+				toUnit = unit.Position - this.Position;
+				toUnit.y = 0f;
+				float sqrMagnitude = toUnit.sqrMagnitude;
 				if (sqrMagnitude < this.TeamInformation.ShootRange * this.TeamInformation.ShootRange)
 				{
-					if (sqrMagnitude < num)
+					if (sqrMagnitude < nearestDistanceSq)
 					{
-						num = sqrMagnitude;
-						zero = vector;
+						nearestDistanceSq = sqrMagnitude;
+						toNearest = toUnit;
 						this.Target = unit;
 					}
 				}
@@ -237,10 +237,10 @@ public class BossGeneric : Unit
 		this.m_timeNextTargetCheck = Time.time + 0.1f;
 		if (this.Target != null)
 		{
-			Ray ray = new Ray(this.Position, zero);
+			Ray ray = new Ray(this.Position, toNearest);
 			// A wall on the "Not Walkable" layer between the boss and the target drops the target,
 			// and the next search waits 0.3 s instead.
-			if (Physics.Raycast(ray, Mathf.Sqrt(num), 1 << LayerMask.NameToLayer("Not Walkable")))
+			if (Physics.Raycast(ray, Mathf.Sqrt(nearestDistanceSq), 1 << LayerMask.NameToLayer("Not Walkable")))
 			{
 				this.Target = null;
 				this.m_timeNextTargetCheck = Time.time + 0.3f;
@@ -297,7 +297,7 @@ public class BossGeneric : Unit
 		{
 			return;
 		}
-		float remainingLifePercent = (float)this.Life / (float)this.m_bossMonoBehavior.InitialLife;
+		float remainingLifePercent = (float)this.Life / this.m_bossMonoBehavior.InitialLife;
 		this.SetPaintingPercent(remainingLifePercent);
 	}
 
