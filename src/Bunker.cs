@@ -60,7 +60,7 @@ internal class Bunker : Unit
 	public override void Initialize()
 	{
 		// Life at start is kept as the reference for the flash thresholds.
-		this.m_initialLife = (float)this.Life;
+		this.m_initialLife = this.Life;
 		this.CylinderSize = 5f;
 	}
 
@@ -79,22 +79,22 @@ internal class Bunker : Unit
 		}
 		// Holds the squared horizontal distance to the nearest unit of team 0. If there are no
 		// units it stays at float.MaxValue, which is outside the band, so nothing spawns.
-		float num = float.MaxValue;
+		float nearestDistanceSq = float.MaxValue;
 		List<Squad> squads = SoldiersManager.Instance.GetSquads(0);
-		foreach (Squad current in squads)
+		foreach (Squad squad in squads)
 		{
-			foreach (Unit current2 in current.Units)
+			foreach (Unit unit in squad.Units)
 			{
-				float distanceWithoutYSq = GenericTool.GetDistanceWithoutYSq(current2.Position, this.Position);
-				if (distanceWithoutYSq < num)
+				float distanceWithoutYSq = GenericTool.GetDistanceWithoutYSq(unit.Position, this.Position);
+				if (distanceWithoutYSq < nearestDistanceSq)
 				{
-					num = distanceWithoutYSq;
+					nearestDistanceSq = distanceWithoutYSq;
 				}
 			}
 		}
 		// The band runs from min² to (max·(1+k/100))², where k is BunkerSpawnDistance. Example:
 		// max 150 and k 20 give an outer limit of 180, so 32400 squared.
-		if (num >= (float)(this.m_bunker.SpawnDistanceMin * this.m_bunker.SpawnDistanceMin) && num <= (this.m_bunker.SpawnDistanceMax + this.m_bunker.SpawnDistanceMax * GlobalsVariables.BunkerSpawnDistance / 100f) * (this.m_bunker.SpawnDistanceMax + this.m_bunker.SpawnDistanceMax * GlobalsVariables.BunkerSpawnDistance / 100f))
+		if (nearestDistanceSq >= this.m_bunker.SpawnDistanceMin * this.m_bunker.SpawnDistanceMin && nearestDistanceSq <= (this.m_bunker.SpawnDistanceMax + this.m_bunker.SpawnDistanceMax * GlobalsVariables.BunkerSpawnDistance / 100f) * (this.m_bunker.SpawnDistanceMax + this.m_bunker.SpawnDistanceMax * GlobalsVariables.BunkerSpawnDistance / 100f))
 		{
 			this.m_timerSpawn -= Time.deltaTime;
 			if (this.m_timerSpawn < 0f)
@@ -114,59 +114,53 @@ internal class Bunker : Unit
 		{
 			return;
 		}
-		float num = (float)this.Life / this.m_initialLife;
-		float num2 = 0.15f;
-		float num3 = 0f;
+		float lifePercent = this.Life / this.m_initialLife;
+		float flashDuration = 0.15f;
+		float pauseDuration = 0f;
 		// Above 75% life there is no flash. Lower life gives shorter pauses between flashes: 1 s,
 		// then 0.5 s, then 0.25 s, and none at or below 10%.
-		if (num > 0.75f)
+		if (lifePercent > 0.75f)
 		{
 			return;
 		}
-		if (num > 0.6f)
+		if (lifePercent > 0.6f)
 		{
-			num2 = 0.25f;
-			num3 = 1f;
+			flashDuration = 0.25f;
+			pauseDuration = 1f;
 		}
-		else if (num > 0.4f)
+		else if (lifePercent > 0.4f)
 		{
-			num2 = 0.25f;
-			num3 = 0.5f;
+			flashDuration = 0.25f;
+			pauseDuration = 0.5f;
 		}
-		else if (num > 0.1f)
+		else if (lifePercent > 0.1f)
 		{
-			num2 = 0.15f;
-			num3 = 0.25f;
+			flashDuration = 0.15f;
+			pauseDuration = 0.25f;
 		}
 		this.m_timeBetweenLifeColor += Time.deltaTime;
-		if (this.m_timeBetweenLifeColor < num3)
+		if (this.m_timeBetweenLifeColor < pauseDuration)
 		{
 			return;
 		}
 		this.m_lifeColorTimer += Time.deltaTime;
-		// The flash brightness follows a sine over num2 seconds and is kept near 0.2 by the
-		// modulo.
-		float num4 = (Mathf.Sin(this.m_lifeColorTimer * Mathf.PI / num2) * 2f - 1f) * 0.5f;
-		num4 = num4 % 0.25f + 0.2f;
-		this.m_lifeColor = new Color(num4, num4, num4, this.m_bunker.Visual.color.a);
-		MeshRenderer[] componentsInChildren = base.GameObject.GetComponentsInChildren<MeshRenderer>();
-		MeshRenderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		// The flash brightness follows a sine over flashDuration seconds and is kept near 0.2 by
+		// the modulo.
+		float brightness = (Mathf.Sin(this.m_lifeColorTimer * Mathf.PI / flashDuration) * 2f - 1f) * 0.5f;
+		brightness = brightness % 0.25f + 0.2f;
+		this.m_lifeColor = new Color(brightness, brightness, brightness, this.m_bunker.Visual.color.a);
+		foreach (MeshRenderer meshRenderer in base.GameObject.GetComponentsInChildren<MeshRenderer>())
 		{
-			MeshRenderer meshRenderer = array[i];
 			meshRenderer.material.SetColor("_AddColor", this.m_lifeColor);
 		}
 		// At the end of each flash the timers are reset and the add-colour is returned to black.
-		if (this.m_lifeColorTimer > num2)
+		if (this.m_lifeColorTimer > flashDuration)
 		{
 			this.m_lifeColorTimer = 0f;
 			this.m_timeBetweenLifeColor = 0f;
-			componentsInChildren = base.GameObject.GetComponentsInChildren<MeshRenderer>();
-			MeshRenderer[] array2 = componentsInChildren;
-			for (int j = 0; j < array2.Length; j++)
+			foreach (MeshRenderer meshRenderer in base.GameObject.GetComponentsInChildren<MeshRenderer>())
 			{
-				MeshRenderer meshRenderer2 = array2[j];
-				meshRenderer2.material.SetColor("_AddColor", Color.black);
+				meshRenderer.material.SetColor("_AddColor", Color.black);
 			}
 		}
 	}
@@ -223,14 +217,14 @@ internal class Bunker : Unit
 
 	private void ShowSmoke(Transform parent)
 	{
-		GameObject gameObject = GameObjectExtension.Instantiate("Feedbacks/Smoke", Vector3.zero, Quaternion.identity);
-		gameObject.transform.parent = parent;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
+		GameObject smoke = GameObjectExtension.Instantiate("Feedbacks/Smoke", Vector3.zero, Quaternion.identity);
+		smoke.transform.parent = parent;
+		smoke.transform.localPosition = Vector3.zero;
+		smoke.transform.localScale = Vector3.one;
 		// Sets the scale to zero at once. The curve is then rebuilt so the smoke grows to 30% in
 		// the first tenth of its 2 s.
-		TweenScale.Begin(gameObject, 0f, Vector3.zero);
-		TweenScale tweenScale = TweenScale.Begin(gameObject, 2f, Vector3.one);
+		TweenScale.Begin(smoke, 0f, Vector3.zero);
+		TweenScale tweenScale = TweenScale.Begin(smoke, 2f, Vector3.one);
 		tweenScale.animationCurve.RemoveKey(0);
 		tweenScale.animationCurve.RemoveKey(0);
 		tweenScale.animationCurve.AddKey(0f, 0f);
