@@ -24,7 +24,7 @@ public class Canon : Unit
 
 	private Transform m_targetTransform;
 
-	private bool m_test = true;
+	private bool m_firstShot = true;
 
 	private int m_columnToDefend = -1;
 
@@ -54,27 +54,22 @@ public class Canon : Unit
 		{
 			return;
 		}
-		float num = this.ShootParameter + 0.5f;
-		Vector3 zero = Vector3.zero;
-		Vector3 vector;
+		Vector3 aim;
 		if (!this.m_direction.HasValue)
 		{
-			vector = this.m_targetTransform.position - this.Position;
+			aim = this.m_targetTransform.position - this.Position;
 		}
 		else
 		{
-			vector = this.m_direction.Value;
-			zero = this.Position + vector * 10f;
+			aim = this.m_direction.Value;
 		}
-		vector.y = 0f;
-		vector.Normalize();
-		Vector3 destination = this.Position + vector * num;
-		destination.y = 0f;
+		aim.y = 0f;
+		aim.Normalize();
 		this.m_canonFeedback.Position = this.Position;
 		this.m_canonFeedback.ShootParameter = this.ShootParameter;
 		this.m_oldWarningPos = this.m_canonFeedback.WarningObject.transform.position;
 		// The line ends 4.2 units short of the warning marker.
-		destination = this.m_canonFeedback.WarningObject.transform.position - vector * 4.2f;
+		Vector3 destination = this.m_canonFeedback.WarningObject.transform.position - aim * 4.2f;
 		destination = new Vector3(destination.x, 0f, destination.z);
 		Vector3 from = new Vector3(this.Position.x, 0f, this.Position.z);
 		this.m_canonFeedback.Initialize(from, destination);
@@ -157,33 +152,27 @@ public class Canon : Unit
 		{
 			if (!this.m_direction.HasValue)
 			{
-				GameObject gameObject = null;
+				GameObject marker = null;
 				if (this.m_columnToDefend == -1)
 				{
-					gameObject = GameObject.Find("TargetCanon");
+					marker = GameObject.Find("TargetCanon");
 				}
 				else
 				{
 					// Marker lookup order: "TargetCanon_col_line", then "TargetCanon_col", then
 					// "TargetCanon", with an error logged.
-					gameObject = GameObject.Find(string.Concat(new object[]
-					{
-						"TargetCanon_",
-						this.m_columnToDefend,
-						"_",
-						this.m_lineToDefend
-					}));
+					marker = GameObject.Find("TargetCanon_" + this.m_columnToDefend + "_" + this.m_lineToDefend);
 				}
-				if (gameObject == null)
+				if (marker == null)
 				{
-					gameObject = GameObject.Find("TargetCanon_" + this.m_columnToDefend);
+					marker = GameObject.Find("TargetCanon_" + this.m_columnToDefend);
 				}
-				if (gameObject == null)
+				if (marker == null)
 				{
 					global::Debug.LogError("can't find TargetCanon_" + this.m_columnToDefend + "_" + this.m_lineToDefend);
-					gameObject = GameObject.Find("TargetCanon");
+					marker = GameObject.Find("TargetCanon");
 				}
-				this.m_targetTransform = gameObject.transform;
+				this.m_targetTransform = marker.transform;
 				base.GameObject.transform.rotation = Quaternion.LookRotation(this.m_targetTransform.position - this.Position, Vector3.up);
 			}
 			else
@@ -193,11 +182,11 @@ public class Canon : Unit
 			this.m_canonFeedback.Position = this.Position;
 			this.m_canonFeedback.ShootParameter = this.ShootParameter;
 			this.m_canonFeedback.InitializePosition(this.Position);
-			Vector3 vector = this.m_targetTransform.position - this.Position;
-			vector.y = 0f;
-			vector.Normalize();
-			float num = this.m_canon.Range + 0.5f;
-			Vector3 destination = this.Position + vector * num;
+			Vector3 aim = this.m_targetTransform.position - this.Position;
+			aim.y = 0f;
+			aim.Normalize();
+			float warningDistance = this.m_canon.Range + 0.5f;
+			Vector3 destination = this.Position + aim * warningDistance;
 			destination.y = 0f;
 			// The warning object slides over 2 s to range+0.5 along the aim, raised 0.005 above
 			// the ground.
@@ -212,20 +201,19 @@ public class Canon : Unit
 	/// </summary>
 	public float GetDistanceToLine(Vector3 pointPosition)
 	{
-		Vector3 vector = this.m_targetTransform.position - this.Position;
-		vector.y = 0f;
-		float num2 = vector.x * this.m_targetTransform.position.z - vector.z * this.m_targetTransform.position.x;
-		float num3 = Mathf.Abs(vector.z * pointPosition.x - vector.x * pointPosition.z + num2);
-		float num4 = vector.magnitude;
-		vector.Normalize();
-		float num5 = this.m_canon.Range + 0.5f;
-		Vector3 vector2 = this.Position + vector * num5;
-		if ((pointPosition - vector2).magnitude > this.m_canon.Range || (pointPosition - this.Position).magnitude > this.m_canon.Range || this.IsDead)
+		Vector3 aim = this.m_targetTransform.position - this.Position;
+		aim.y = 0f;
+		float lineOffset = aim.x * this.m_targetTransform.position.z - aim.z * this.m_targetTransform.position.x;
+		float cross = Mathf.Abs(aim.z * pointPosition.x - aim.x * pointPosition.z + lineOffset);
+		float aimLength = aim.magnitude;
+		aim.Normalize();
+		float farEndDistance = this.m_canon.Range + 0.5f;
+		Vector3 farEnd = this.Position + aim * farEndDistance;
+		if ((pointPosition - farEnd).magnitude > this.m_canon.Range || (pointPosition - this.Position).magnitude > this.m_canon.Range || this.IsDead)
 		{
 			return float.MaxValue;
 		}
-		float result = num3 / num4;
-		return result;
+		return cross / aimLength;
 	}
 
 	protected override void InternalKill()
@@ -307,7 +295,7 @@ public class Canon : Unit
 
 	protected override void InternalHit()
 	{
-		float remainingLifePercent = (float)this.Life / (float)this.m_initialLife;
+		float remainingLifePercent = (float)this.Life / this.m_initialLife;
 		this.SetPaintingPercent(remainingLifePercent);
 		UnitAnimation animation = base.GetAnimation<UnitAnimationHit>();
 		if (animation == null)
@@ -327,62 +315,53 @@ public class Canon : Unit
 
 	public override void Shoot()
 	{
-		if (this.m_test)
+		if (this.m_firstShot)
 		{
 			this.Target = null;
-			this.m_test = false;
+			this.m_firstShot = false;
 		}
-		float num = this.ShootParameter;
-		float num2 = (float)UnityEngine.Random.Range(30, 30);
+		float distance = this.ShootParameter;
+		float speed = UnityEngine.Random.Range(30, 30);
 		// The shell's lifetime is the flight distance over its speed. Example: ShootParameter 60
 		// at speed 30 gives 2 s.
-		float num3 = num / num2;
+		float lifeTime = distance / speed;
 		Vector3 target = Vector3.zero;
-		Vector3 vector;
+		Vector3 aim;
 		if (!this.m_direction.HasValue)
 		{
-			vector = this.m_targetTransform.position - this.Position;
+			aim = this.m_targetTransform.position - this.Position;
 		}
 		else
 		{
-			vector = this.m_direction.Value;
-			target = this.Position + vector * 10f;
+			aim = this.m_direction.Value;
+			target = this.Position + aim * 10f;
 		}
-		vector.y = 0f;
-		vector.Normalize();
-		Vector3 vector2 = this.Position;
-		// vector3, vector4, a and from are computed but not read by the code below.
-		Vector3 vector3 = vector2 + vector * 2f;
-		Vector3 vector4 = vector3 + vector * 3f;
-		Vector3 a = vector2 + vector * num;
-		Vector3 from = vector2 + vector * (num - 2f);
-		a.y = 0f;
+		aim.y = 0f;
+		aim.Normalize();
+		Vector3 start = this.Position;
 		// The shell starts 0.5 above the canon.
-		vector2.y += 0.5f;
-		GameObject gameObject = PoolManager.Spawn(Resources.Load("Soldiers/CanonBullet") as GameObject);
-		gameObject.transform.position = vector2;
-		gameObject.SetActive(true);
-		GameObject gameObject2 = gameObject.transform.FindChild("TW_CannonBallA").gameObject;
+		start.y += 0.5f;
+		GameObject bullet = PoolManager.Spawn(Resources.Load("Soldiers/CanonBullet") as GameObject);
+		bullet.transform.position = start;
+		bullet.SetActive(true);
+		GameObject ball = bullet.transform.FindChild("TW_CannonBallA").gameObject;
 		// The colours are swapped compared with the canon, so the shell shows the enemy colour.
-		gameObject2.renderer.material.SetColor("_MyColor", GameTools.EnemyColor);
-		gameObject2.renderer.material.SetColor("_TheirColor", GameTools.PlayerColor);
-		MeshRenderer[] componentsInChildren = gameObject.GetComponentsInChildren<MeshRenderer>();
-		MeshRenderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		ball.renderer.material.SetColor("_MyColor", GameTools.EnemyColor);
+		ball.renderer.material.SetColor("_TheirColor", GameTools.PlayerColor);
+		foreach (MeshRenderer meshRenderer in bullet.GetComponentsInChildren<MeshRenderer>())
 		{
-			MeshRenderer meshRenderer = array[i];
 			meshRenderer.enabled = true;
 		}
-		gameObject.GetComponent<CanonBullet>().Target = target;
-		gameObject.GetComponent<CanonBullet>().WarningObject = this.m_canonFeedback.WarningObject;
-		gameObject.GetComponent<CanonBullet>().Damage = base.TeamInformation.ShootDamage;
-		gameObject.GetComponent<CanonBullet>().AreaDamageSqr = base.TeamInformation.ShootAreaDamage;
-		gameObject.GetComponent<CanonBullet>().Velocity = num2 * vector;
-		gameObject.GetComponent<CanonBullet>().LifeTime = num3;
-		gameObject.GetComponent<CanonBullet>().ExplosionOffset = new Vector3(-0.5f, 0f, -0.45f);
-		gameObject.GetComponent<CanonBullet>().Initialize();
+		bullet.GetComponent<CanonBullet>().Target = target;
+		bullet.GetComponent<CanonBullet>().WarningObject = this.m_canonFeedback.WarningObject;
+		bullet.GetComponent<CanonBullet>().Damage = base.TeamInformation.ShootDamage;
+		bullet.GetComponent<CanonBullet>().AreaDamageSqr = base.TeamInformation.ShootAreaDamage;
+		bullet.GetComponent<CanonBullet>().Velocity = speed * aim;
+		bullet.GetComponent<CanonBullet>().LifeTime = lifeTime;
+		bullet.GetComponent<CanonBullet>().ExplosionOffset = new Vector3(-0.5f, 0f, -0.45f);
+		bullet.GetComponent<CanonBullet>().Initialize();
 		// The shell carries this squad's macro tile index.
-		gameObject.AddComponent<MacroItemInformation>().MacroTileIndex = base.Squad.MacroItemInformations.MacroTileIndex;
+		bullet.AddComponent<MacroItemInformation>().MacroTileIndex = base.Squad.MacroItemInformations.MacroTileIndex;
 	}
 
 	public override void FindTarget(List<Squad> squadsInRange)
@@ -406,23 +385,21 @@ public class Canon : Unit
 			this.m_unitsToShoot.AddRange(squadsInRange[i].Units);
 		}
 		this.Target = null;
-		Vector3 vector = Vector3.zero;
-		Vector3 zero = Vector3.zero;
-		float num = float.MaxValue;
+		Vector3 toUnit = Vector3.zero;
+		float nearestDistanceSq = float.MaxValue;
 		for (int j = 0; j < this.m_unitsToShoot.Count; j++)
 		{
 			Unit unit = this.m_unitsToShoot[j];
-			if (!(unit == null))
+			if (unit != null)
 			{
-				vector = unit.Position - this.Position;
-				vector.y = 0f;
-				float sqrMagnitude = vector.sqrMagnitude;
+				toUnit = unit.Position - this.Position;
+				toUnit.y = 0f;
+				float sqrMagnitude = toUnit.sqrMagnitude;
 				// Targets are searched within 1.5 times shoot range. Example: range 20 accepts
 				// units up to 30 away.
-				if (sqrMagnitude < this.TeamInformation.ShootRange * 1.5f * (this.TeamInformation.ShootRange * 1.5f) && sqrMagnitude < num)
+				if (sqrMagnitude < this.TeamInformation.ShootRange * 1.5f * (this.TeamInformation.ShootRange * 1.5f) && sqrMagnitude < nearestDistanceSq)
 				{
-					num = sqrMagnitude;
-					zero = vector;
+					nearestDistanceSq = sqrMagnitude;
 					this.Target = unit;
 				}
 			}
