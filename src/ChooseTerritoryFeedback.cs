@@ -61,7 +61,7 @@ public class ChooseTerritoryFeedback {
         AudioController.Play("Mus_Jingle_Macro_ExtendedZone");
 
         GameObject parent = GameObject.Find("ExtendZonePosition");
-        s_labelTerritory = GameObjectExtension.Instantiate("Macro3/Feedbacks/LabelExtendZone", Vector3.zero, Quaternion.identity) as GameObject;
+        s_labelTerritory = GameObjectExtension.Instantiate("Macro3/Feedbacks/LabelExtendZone", Vector3.zero, Quaternion.identity);
         s_labelTerritory.transform.parent = parent.transform;
         s_labelTerritory.transform.localPosition = Vector3.zero;
         ZoomOut();
@@ -73,7 +73,7 @@ public class ChooseTerritoryFeedback {
             // A lock object is created once per wild area and reused on later calls. Only its
             // rotation is restarted.
             if (areaToLock.LockTerritoryObj == null) {
-                GameObject lockTerritory = GameObjectExtension.Instantiate("Macro3/LockTerritory", areaToLock.transform.Find("Center").position, Quaternion.identity) as GameObject;
+                GameObject lockTerritory = GameObjectExtension.Instantiate("Macro3/LockTerritory", areaToLock.transform.Find("Center").position, Quaternion.identity);
 
                 lockTerritory.name = "LockTerritory";
                 GenericTool.SetParentNGUI(lockTerritory, areaToLock.gameObject);
@@ -90,7 +90,7 @@ public class ChooseTerritoryFeedback {
         // Validate clears WaitingAreaExtension and ends this poll. Cancel leaves it set, so the
         // loop keeps checking every 0.25 s while the player picks another territory.
         while (LevelCreation.Instance.WaitingAreaExtension) {
-            yield return new WaitForSeconds((float)0.25f);
+            yield return new WaitForSeconds(0.25f);
         }
 
         // Touch is allowed only while waiting for a choice and is off again before the finish
@@ -118,9 +118,9 @@ public class ChooseTerritoryFeedback {
         // each unlock and cancel pair sends the label out and back.
         if (s_labelTerritory != null) {
             Transform grandParant = s_labelTerritory.transform.GetChild(0);
-            TweenAlpha.Begin(grandParant.gameObject, (float)0.15, (float)0);
-            TweenAlpha.Begin(grandParant.GetChild(0).gameObject, (float)0.15, (float)0);
-            TweenAlpha.Begin(grandParant.GetChild(1).gameObject, (float)0.15, (float)0);
+            TweenAlpha.Begin(grandParant.gameObject, 0.15f, 0f);
+            TweenAlpha.Begin(grandParant.GetChild(0).gameObject, 0.15f, 0f);
+            TweenAlpha.Begin(grandParant.GetChild(1).gameObject, 0.15f, 0f);
 
             grandParant.GetComponent<TweenPosition>().enabled = true;
             grandParant.GetComponent<TweenPosition>().Reset();
@@ -135,7 +135,7 @@ public class ChooseTerritoryFeedback {
 
 
         GameObject validateGo = GameObjectExtension.Instantiate("Macro3/ButtonValidate",
-                                                                area.GetCenterArea(), Quaternion.identity) as GameObject;
+                                                                area.GetCenterArea(), Quaternion.identity);
 
         GenericTool.SetParentNGUI(validateGo, area.gameObject);
         // Validate sits 120 units right of Cancel, and both sit 160 below the area centre.
@@ -144,7 +144,7 @@ public class ChooseTerritoryFeedback {
 
         validateGo.GetComponent<ButtonValidate>().Validate = Validate;
 
-        GameObject cancelGo = GameObjectExtension.Instantiate("Macro3/ButtonCancel", area.GetCenterArea(), Quaternion.identity) as GameObject;
+        GameObject cancelGo = GameObjectExtension.Instantiate("Macro3/ButtonCancel", area.GetCenterArea(), Quaternion.identity);
 
         GenericTool.SetParentNGUI(cancelGo, area.gameObject);
         cancelGo.transform.localScale = Vector3.zero;
@@ -161,7 +161,7 @@ public class ChooseTerritoryFeedback {
             // This is not awaited. The fixed 1 s wait covers the 0.5 s fade plus the staggered
             // pops, and clicks stay disabled meanwhile.
             LevelCreation.Instance.StartCoroutine(PopAllDeco(area));
-            yield return new WaitForSeconds((float)1f);
+            yield return new WaitForSeconds(1f);
         }
         area.GetComponentInChildren<ShowDifficultySelector>().OnChangeSelection(area, area, infos, false);
         TerritoryDifficultySelector.DisableClick = false;
@@ -175,7 +175,7 @@ public class ChooseTerritoryFeedback {
     private void ShowScaleTerritoryAnim(GameObject animable) {
         Vector3 oldScale = animable.transform.localScale;
 
-        TweenScale scale = TweenScale.Begin(animable, (float)0.5, oldScale);
+        TweenScale scale = TweenScale.Begin(animable, 0.5f, oldScale);
         scale.from = new Vector3(oldScale.x, 0, 0);
         scale.to = oldScale;
         scale.animationCurve.RemoveKey(0);
@@ -212,7 +212,7 @@ public class ChooseTerritoryFeedback {
                 ShowScaleTerritoryAnim(child);
             }
         }
-        yield return new WaitForSeconds((float)3.5f);
+        yield return new WaitForSeconds(3.5f);
         for (int i = 0; i < decosPopParent.childCount; i++) {
             GameObject child = decosPopParent.GetChild(i).gameObject;
             if (child.GetComponent<UISprite>() == null) {
@@ -247,7 +247,7 @@ public class ChooseTerritoryFeedback {
             fixDeco.Add(locksParent.GetChild(i).gameObject);
         }
 
-        float fadeAlphaTime = (float)0.5;
+        float fadeAlphaTime = 0.5f;
 
         for (int i = 0; i < fixDeco.Count; i++)
         {
@@ -281,10 +281,10 @@ public class ChooseTerritoryFeedback {
                     spr.alpha = 1f;
                 }
             }
-            DecorationBumpScale(child, (float)0.5, height: 0f, hasSprite: (sprite != null), scaleCurve: null);
+            DecorationBumpScale(child, 0.5f, height: 0f, hasSprite: (sprite != null), scaleCurve: null);
             // The random gap is up to 0.06 s per decoration, so ten decorations pop within 0.6 s
             // after the fade.
-            yield return new WaitForSeconds(UnityEngine.Random.Range((float)0f, (float)0.06f));
+            yield return new WaitForSeconds(UnityEngine.Random.Range(0f, 0.06f));
         }
     }
 
@@ -314,7 +314,7 @@ public class ChooseTerritoryFeedback {
             fixDeco.Add(locksParent.GetChild(i).gameObject);
         }
 
-        float fadeAlphaTime = (float)0.5;
+        float fadeAlphaTime = 0.5f;
 
         for (int i = 0; i < fixDeco.Count; i++)
         {
@@ -351,7 +351,7 @@ public class ChooseTerritoryFeedback {
                     spr.alpha = 1f;
                 }
             }
-            DecorationBumpScale(child, (float)0.25, height: 0f, hasSprite: (sprite != null), scaleCurve: null);
+            DecorationBumpScale(child, 0.25f, height: 0f, hasSprite: (sprite != null), scaleCurve: null);
         }
     }
 
@@ -459,14 +459,14 @@ public class ChooseTerritoryFeedback {
             // Decorations squash to 75% height and bounce back over 0.8 s through keys at 0.3,
             // 0.5, 0.7 and 0.9.
             child.transform.localScale = new Vector3(child.transform.localScale.x, child.transform.localScale.y * 0.75f, child.transform.localScale.z);
-            TweenScale scale = TweenScale.Begin(child, (float)0.8, oldScale);
+            TweenScale scale = TweenScale.Begin(child, 0.8f, oldScale);
             scale.animationCurve.AddKey(0.3f, 1.5f);
             scale.animationCurve.AddKey(0.5f, 0.9f);
             scale.animationCurve.AddKey(0.7f, 1.25f);
             scale.animationCurve.AddKey(0.9f, 0.95f);
         }
 
-        yield return new WaitForSeconds((float)0.8);
+        yield return new WaitForSeconds(0.8f);
 
         // Scans Level1 to Level9. Each must exist, because Find returns null and GetComponent on
         // it would then throw.
@@ -485,7 +485,7 @@ public class ChooseTerritoryFeedback {
 
         ZoomOut();
 
-        yield return new WaitForSeconds((float)0.1);
+        yield return new WaitForSeconds(0.1f);
 
         GameObject rootFront = GameObject.Find("CameraUI");
 
@@ -495,7 +495,7 @@ public class ChooseTerritoryFeedback {
 
         LevelCreation.Instance.FadeUIPanel(0, 1);
 
-        yield return new WaitForSeconds((float)1);
+        yield return new WaitForSeconds(1f);
         // State returns to Normal only after the 1 s fade and before the level-up check.
         LevelCreation.Instance.State = LevelCreation.LevelCreationState.Normal;
 
@@ -524,9 +524,9 @@ public class ChooseTerritoryFeedback {
         ZoomOut();
 
         Transform grandParant = s_labelTerritory.transform.GetChild(0);
-        TweenAlpha.Begin(grandParant.gameObject, (float)0.1, (float)1);
-        TweenAlpha.Begin(grandParant.GetChild(0).gameObject, (float)0.1, (float)1);
-        TweenAlpha.Begin(grandParant.GetChild(1).gameObject, (float)0.1, (float)1);
+        TweenAlpha.Begin(grandParant.gameObject, 0.1f, 1f);
+        TweenAlpha.Begin(grandParant.GetChild(0).gameObject, 0.1f, 1f);
+        TweenAlpha.Begin(grandParant.GetChild(1).gameObject, 0.1f, 1f);
 
         grandParant.GetComponent<TweenPosition>().enabled = true;
         grandParant.GetComponent<TweenPosition>().Reset();

@@ -180,7 +180,7 @@ public class ShowDifficultySelector : MonoBehaviour {
 		anchorRight.transform.parent.gameObject.SetActive(true);
 		anchorRight.SetActive(true);
 
-		LabelTitle = GameObjectExtension.Instantiate("Macro3/Feedbacks/LabelChooseDifficulty", Vector3.zero, Quaternion.identity) as GameObject;
+		LabelTitle = GameObjectExtension.Instantiate("Macro3/Feedbacks/LabelChooseDifficulty", Vector3.zero, Quaternion.identity);
 		LabelTitle.transform.parent = anchorRight.transform;
 		LabelTitle.transform.localPosition = Vector3.zero;
 
