@@ -11,8 +11,7 @@ public class CostSprite : MonoBehaviour {
     {
         // Depth is 4096 minus the parent's Y minus the local Y, so lower badges draw on top. A
         // parent at -100 with a local Y of 20 gives 4176.
-        int tmp = -(int)transform.parent.transform.localPosition.y + 4096;
-        int depth = tmp - (int)transform.localPosition.y;
+        int depth = 4096 - (int)transform.parent.localPosition.y - (int)transform.localPosition.y;
 
         UISprite[] sprites = GetComponentsInChildren<UISprite>();
         foreach (UISprite sprite in sprites)
