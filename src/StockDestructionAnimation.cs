@@ -51,13 +51,13 @@ public class StockDestructionAnimation
 				int tileIndex = int.Parse(subStr[index++]);
 				// Only the first time a tile is seen subtracts one from the stock. Later repeats
 				// only raise Count, which sets how many replacements fly in.
-				DestructionInfo tmp = DestructionHelper.GetDestructionInfo(DestructionInfos, areaIndex, tileIndex);
-				if(tmp == null)
+				DestructionInfo info = DestructionHelper.GetDestructionInfo(DestructionInfos, areaIndex, tileIndex);
+				if(info == null)
 				{
-					tmp = new DestructionInfo();
-					tmp.AreaIndex = areaIndex;
-					tmp.Count = 1;
-					tmp.TileIndex = tileIndex;
+					info = new DestructionInfo();
+					info.AreaIndex = areaIndex;
+					info.Count = 1;
+					info.TileIndex = tileIndex;
 					TileMacro tile = MacroLevelCommon.Instance.Areas[areaIndex].GetTileMacro(tileIndex);
 					GameObject itemGo = tile.GetTileItem();
 					if(itemGo == null)
@@ -68,7 +68,7 @@ public class StockDestructionAnimation
 					int itemIndex = itemGo.GetComponent<MacroDropableItem>().ItemInfos.Index;
 					var v_item = LevelCreation.Instance.Inventory.GetItemInfos(itemIndex);
 					// The total never goes below zero.
-					LevelCreation.Instance.Inventory.inventoryTotalCount[v_item] -= tmp.Count;
+					LevelCreation.Instance.Inventory.inventoryTotalCount[v_item] -= info.Count;
 					if(LevelCreation.Instance.Inventory.inventoryTotalCount[v_item] < 0)
 					{
 						LevelCreation.Instance.Inventory.inventoryTotalCount[v_item] = 0;
@@ -84,13 +84,13 @@ public class StockDestructionAnimation
 						{
 							LevelCreation.Instance.Inventory.usedItem[v_item] = 0;
 						}
-						tmp.Replace = false;
+						info.Replace = false;
 					}
-					DestructionInfos.Add(tmp);
+					DestructionInfos.Add(info);
 				}
 				else
 				{
-					tmp.Count++;
+					info.Count++;
 				}
 			}
 		}
