@@ -17,8 +17,8 @@ public class IOSNativeListener : MonoBehaviour {
             return;
 
         DontDestroyOnLoad(gameObject);
-        iCloudManager.instance.OnCloudInitAction += OnCloundInitAction;
-        iCloudManager.instance.OnCloudDataChangedAction += OnCloundDataChangedAction;
+        iCloudManager.instance.OnCloudInitAction += OnCloudInitAction;
+        iCloudManager.instance.OnCloudDataChangedAction += OnCloudDataChangedAction;
         iCloudManager.instance.OnCloudDataReceivedAction += OnCloudDataReceivedAction;
         iCloudManager.instance.init();
 
@@ -31,26 +31,24 @@ public class IOSNativeListener : MonoBehaviour {
     /// Values are only stored after a successful initialisation; data that arrives earlier is
     /// dropped.
     /// </summary>
-    private void OnCloundInitAction(ISN_Result result) {
+    private void OnCloudInitAction(ISN_Result result) {
         if (result.IsSucceeded) {
             iCloudManager.instance.isintialised = true;
             m_initialised = true;
         } else {
-            OnCloundInitActionFailed();
+            OnCloudInitActionFailed();
         }
     }
 
-    private void OnCloundInitActionFailed() {
+    private void OnCloudInitActionFailed() {
     }
 
-    private void OnCloundDataChangedAction() {
+    private void OnCloudDataChangedAction() {
     }
 
     private void OnCloudDataReceivedAction(iCloudData data) {
 
-        var cloudData = data;
-
-        if (cloudData.IsEmpty) {
+        if (data.IsEmpty) {
             return;
         }
 
@@ -58,7 +56,7 @@ public class IOSNativeListener : MonoBehaviour {
         
         if(m_initialised) {
             // A later value for the same key replaces the earlier one.
-            CloudData[cloudData.key] = cloudData.stringValue.Trim();
+            CloudData[data.key] = data.stringValue.Trim();
             
            
         }
