@@ -11,12 +11,12 @@ using SimpleJSON;
 public class DailyQuestManager
 {
     public List<DailyQuest> DailyQuests;
-    bool m_needShowPatille;
+    bool m_needShowPastille;
     DateTime m_lastSuccesDate;
     bool m_previousPastilleActive;
     public bool NeedShowPastille {
-        get { return m_needShowPatille; }
-        set { m_needShowPatille = value; }
+        get { return m_needShowPastille; }
+        set { m_needShowPastille = value; }
     }
 
     private NewPastilleBehavior Pastille;
@@ -148,7 +148,7 @@ public class DailyQuestManager
 
     void CheckDrawPastille(GameObject dailyQuestButton)
     {
-        bool show = NeedDrawPatille();
+        bool show = NeedDrawPastille();
         bool active = (show && GlobalsVariables.DailyQuestEnable);
 
         if (GlobalsVariables.DailyQuestEnable && !dailyQuestButton.activeSelf)
@@ -173,7 +173,7 @@ public class DailyQuestManager
         m_previousPastilleActive = active;
     }
 
-    bool NeedDrawPatille()
+    bool NeedDrawPastille()
     {
         bool hasPassed = true;
         if(GameTools.Player == null)
@@ -233,12 +233,12 @@ public class DailyQuestManager
 
         // Counts finished quests before and after advancing, so the streak only rises when this
         // call finishes a quest.
-        int CompletedQuestCount = 0;
+        int CompletedQuestCountBefore = 0;
         foreach (DailyQuest quest in DailyQuests)
         {
             if (quest.State != SuccesState.Locked)
             {
-                CompletedQuestCount++;
+                CompletedQuestCountBefore++;
             }
         }
 
@@ -256,19 +256,19 @@ public class DailyQuestManager
             }
         }
 
-        int CompletedQuestCount2 = 0;
+        int CompletedQuestCountAfter = 0;
         foreach (DailyQuest quest in DailyQuests)
         {
             if (quest.State != SuccesState.Locked)
             {
-                CompletedQuestCount2++;
+                CompletedQuestCountAfter++;
             }
         }
 
-        SuccesManager.Instance.SetVarData("AP027", CompletedQuestCount2);
+        SuccesManager.Instance.SetVarData("AP027", CompletedQuestCountAfter);
 
 
-        if (CompletedQuestCount2 > CompletedQuestCount)
+        if (CompletedQuestCountAfter > CompletedQuestCountBefore)
         {
             CheckQuestSuccesDayByDay();
         }
@@ -306,27 +306,23 @@ public class DailyQuestManager
                 // Example: indexes 0 and 2 give 5.
                 if (mission == "M3011")
                 {
-                    int localQuesid = quest.CurrentValue;
-                    List<bool> var = GameTools.GetListFromConcatID(localQuesid, 2);
-                    while (var.Count < newIndex + 1)
+                    int doneBits = quest.CurrentValue;
+                    List<bool> doneIndexes = GameTools.GetListFromConcatID(doneBits, 2);
+                    while (doneIndexes.Count < newIndex + 1)
                     {
-                        var.Add(false);
+                        doneIndexes.Add(false);
                     }
-                    var[newIndex] = true;
-                    int count = 0;
-                    localQuesid = 0;
-                    for (int i = 0; i < var.Count; i++)
+                    doneIndexes[newIndex] = true;
+                    doneBits = 0;
+                    for (int i = 0; i < doneIndexes.Count; i++)
                     {
-                        if (var[i])
+                        if (doneIndexes[i])
                         {
-                            count++;
-                            // count is worked out but not used; progress comes from
-                            // GetCurrentValue.
-                            localQuesid += (int)(Mathf.Pow(2, i));
+                            doneBits += (int)(Mathf.Pow(2, i));
                         }
                     }
 
-                    quest.CurrentValue = localQuesid;
+                    quest.CurrentValue = doneBits;
 
                     quest.VerifyQuest();
                     quest.StoreQuest();
@@ -435,13 +431,11 @@ public class DailyQuest
                 return 0;
             }
 
-            int localQuesid = 0;
-
-            List<bool> var = GameTools.GetListFromConcatID(this.CurrentValue, 2);
+            List<bool> doneIndexes = GameTools.GetListFromConcatID(this.CurrentValue, 2);
             int count = 0;
-            for (int i = 0; i < var.Count; i++)
+            for (int i = 0; i < doneIndexes.Count; i++)
             {
-                if (var[i])
+                if (doneIndexes[i])
                 {
                     count++;
                 }
