@@ -71,12 +71,12 @@ public class DailyQuestContainer : MonoBehaviour
         if (DailyQuest.QuestColor != -1)
         {
             // A second call reuses the title's UILabelParameters.
-            UILabelParameters TitleLabel = this.Title.GetComponent<UILabelParameters>();
-            if (TitleLabel == null)
-                TitleLabel = this.Title.gameObject.AddComponent<UILabelParameters>();
-            TitleLabel.Parameters = new List<string>();
-            string question = TranslationBase.Instance.GetTranslationFor("Color_" + DailyQuest.QuestColor);
-            TitleLabel.Parameters.Add(question);
+            UILabelParameters titleParameters = this.Title.GetComponent<UILabelParameters>();
+            if (titleParameters == null)
+                titleParameters = this.Title.gameObject.AddComponent<UILabelParameters>();
+            titleParameters.Parameters = new List<string>();
+            string colorName = TranslationBase.Instance.GetTranslationFor("Color_" + DailyQuest.QuestColor);
+            titleParameters.Parameters.Add(colorName);
         }
 
         this.Title.text = DailyQuest.ID;
@@ -212,9 +212,6 @@ public class DailyQuestContainer : MonoBehaviour
     {
         int tresholdValue = DailyQuest.TresholdValue;
         int currentValue = DailyQuest.GetCurrentValue();
-
-        // Not used below; the value is worked out again further down.
-        float progressValue = tresholdValue == 0 ? 0 : (float)currentValue / (float)tresholdValue;
 
         // Reached and collected quests show a full bar and no label.
         if (DailyQuest.State == SuccesState.Unlocked || DailyQuest.State == SuccesState.Completed)

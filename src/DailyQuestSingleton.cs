@@ -77,7 +77,6 @@ public class DailyQuestSingleton : MonoBehaviour {
         {
             return;
         }
-        int color = LevelAttack.PlayerToAttack != null ? LevelAttack.PlayerToAttack.ColorID : -1;
         GameTools.Player.DailyQuestManager.ResetQuest(mission);
     }
 
