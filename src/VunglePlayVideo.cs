@@ -42,11 +42,11 @@ public class VunglePlayVideo : MonoBehaviour
 	{
 	}
 	
-	private void Vungle_onAdViewedEvent(double arg1, double arg2)
+	private void Vungle_onAdViewedEvent(double watched, double length)
 	{
-        // arg1 / arg2 is the share of the ad that was watched. For example, 29.8 s of a 30 s ad
-        // gives 0.993, which counts as finished.
-        NetworkWrapper.Instance.StartCoroutine(CheckEndVungle(arg1 / arg2));
+        // watched / length is the share of the ad that was watched. For example, 29.8 s of a 30 s
+        // ad gives 0.993, which counts as finished.
+        NetworkWrapper.Instance.StartCoroutine(CheckEndVungle(watched / length));
     }
 
     IEnumerator CheckEndVungle(double percentViewed)
@@ -143,24 +143,23 @@ public class VunglePlayVideo : MonoBehaviour
     {
         // This is the gap between the stored balance and what the label shows. int.Parse throws if
         // the label text is not a plain integer.
-        int i = GameTools.Player.Money - int.Parse(SoftCurrencyLabel.text);
-        ShopRoot.StartCoroutine(PlayFeedback(SoftCurrencyLabel, "Weak", i, GameTools.Player.Money));
+        int gain = GameTools.Player.Money - int.Parse(SoftCurrencyLabel.text);
+        ShopRoot.StartCoroutine(PlayFeedback(SoftCurrencyLabel, "Weak", gain, GameTools.Player.Money));
 
-        i = GameTools.Player.HardCurrency - int.Parse(HardCurrencyLabel.text);
-        ShopRoot.StartCoroutine(PlayFeedback(HardCurrencyLabel, "Strong", i, GameTools.Player.HardCurrency));
+        gain = GameTools.Player.HardCurrency - int.Parse(HardCurrencyLabel.text);
+        ShopRoot.StartCoroutine(PlayFeedback(HardCurrencyLabel, "Strong", gain, GameTools.Player.HardCurrency));
     }
 
-    IEnumerator PlayFeedback(UILabel label, string moneyType, int lossCount, int finalCount)
+    IEnumerator PlayFeedback(UILabel label, string moneyType, int gain, int finalCount)
     {
         yield return new WaitForSeconds(.5f);
         yield return new WaitForEndOfFrame();
 
         // Only gains are animated. A zero or negative difference leaves the label as it is.
-        if (lossCount > 0)
+        if (gain > 0)
         {
             int times = 10;
             float delay = 1.0f / times;
-            int additionnalCount = lossCount / times;
             Transform light = label.transform.parent.Find(moneyType + "Light");
             light.gameObject.SetActive(true);
             TweenScale scale = light.GetComponent<TweenScale>();
@@ -175,13 +174,12 @@ public class VunglePlayVideo : MonoBehaviour
 
             // The counter steps by one per iteration from the old value up to finalCount, waiting
             // delay each step. A gain of 50 takes about 5 seconds.
-            for (int i = finalCount - lossCount + 1; i < finalCount + 1; i++)
+            for (int i = finalCount - gain + 1; i < finalCount + 1; i++)
             {
                 scale.enabled = true;
                 scale.Reset();
                 scale.Play(true);
-                int currentCount = i;
-                label.text = (currentCount).ToString();
+                label.text = i.ToString();
                 GenericTool.TweenBumpBounce(label.transform.parent.Find(moneyType + "Title").gameObject, delay, 1.0f, 0.9f, true);
                 yield return new WaitForSeconds(delay);
                 scale.enabled = false;
