@@ -16,7 +16,7 @@ public class AnotherOpponentButton : MonoBehaviour
                 Application.LoadLevel("LevelAttack");
                 return;
             }
-            NetworkWrapper.Instance.GetPlayer("SamplePlayer", new Action<HttpServiceJSONCall.ConnectionState, SimpleJSON.JSONNode>(this.ReceivePlayer));
+            NetworkWrapper.Instance.GetPlayer("SamplePlayer", this.ReceivePlayer);
 		}
         
 
@@ -28,7 +28,7 @@ public class AnotherOpponentButton : MonoBehaviour
 		    Color playerColor = PlayerPrefsX.GetColor("PlayerColor");
 		    bool ok = ColorDistanceComparer.IsColorDistanceValid(playerColor, GameTools.EnemyColor);
             if (!ok)
-		        GameTools.EnemyColor = ColorTool.GetColorFromIndex(((ColorTool.GetColorIndex(playerColor) + 1) % 6));
+		        GameTools.EnemyColor = ColorTool.GetColorFromIndex((ColorTool.GetColorIndex(playerColor) + 1) % 6);
 		     
 		    
 		    // The target is set before StartNewAttack and the scene load.
@@ -50,6 +50,6 @@ public class AnotherOpponentButton : MonoBehaviour
 
 		private void ReceiveHash(HttpServiceJSONCall.ConnectionState state, SimpleJSON.JSONNode node)
 		{
-            NetworkWrapper.Instance.GetPlayer("minitest8", new Action<HttpServiceJSONCall.ConnectionState, SimpleJSON.JSONNode>(this.ReceivePlayer));
+            NetworkWrapper.Instance.GetPlayer("minitest8", this.ReceivePlayer);
 		}
 	}

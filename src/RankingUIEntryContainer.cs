@@ -144,10 +144,9 @@ public class RankingUIEntryContainer : MonoBehaviour, System.IComparable<Ranking
 
     public void RankVariation()
     {
-        int variation = 0;
         // Positive when the rank number went down, which is shown as a climb. For example, an
         // older rank of 7 and a rank of 4 give 3.
-        variation = m_olderRank - m_rank;
+        int variation = m_olderRank - m_rank;
 
         if (variation == 0)
         {
@@ -258,10 +257,8 @@ public class RankingUIEntryContainer : MonoBehaviour, System.IComparable<Ranking
 
     public int CompareTo(RankingUIEntryContainer other)
     {
-        int elo1 = other.GetElo();
-        int elo0 = GetElo();
         // Compares other against this, so sorting puts the highest score first.
-        return elo1.CompareTo(elo0);
+        return other.GetElo().CompareTo(GetElo());
     }
 
 }
