@@ -129,7 +129,7 @@ public class TilesManager : MonoBehaviour
         Vector3[] normals = new Vector3[nbVertex];
         Color[] colors = new Color[nbVertex];
         Hexa = new Mesh();
-        Hexa.vertices = new Vector3[6];
+        Hexa.vertices = new Vector3[nbVertex];
 
         for (int i = 0; i < nbVertex; i++)
         {
@@ -542,7 +542,7 @@ public class TilesManager : MonoBehaviour
     {
         float thickness = 1f;
         const int nbVertex = 4;
-        Vector3[] vertex = new Vector3[4 * 2];
+        Vector3[] vertex = new Vector3[nbVertex * 2];
         float deg2Rad = Mathf.PI / 180f;
         vertex[0] = m_SquarePointList[0];
         vertex[1] = m_SquarePointList[1];
@@ -554,18 +554,18 @@ public class TilesManager : MonoBehaviour
         vertex[5] = m_SquarePointList[1] + Rotate(new Vector3(thickness, 0, -thickness), cameraRotation * deg2Rad);
         vertex[6] = m_SquarePointList[3] + Rotate(new Vector3(-thickness, 0, thickness), cameraRotation * deg2Rad);
         vertex[7] = m_SquarePointList[2] + Rotate(new Vector3(-thickness, 0, -thickness), cameraRotation * deg2Rad);
-        Vector2[] uv = new Vector2[4 * 2]
+        Vector2[] uv = new Vector2[nbVertex * 2]
         {
-            (Vector2)new Vector3(0,0),
-            (Vector2)new Vector3(0, 1f),
-            (Vector2)new Vector3(1f, 0),
-            (Vector2)new Vector3(1f, 1f),
-            (Vector2)new Vector3(0.1f, 0.1f),
-            (Vector2)new Vector3(0.1f, 0.9f),
-            (Vector2)new Vector3(0.9f, 0.1f),
-            (Vector2)new Vector3(0.9f, 0.9f)
+            new Vector2(0,0),
+            new Vector2(0, 1f),
+            new Vector2(1f, 0),
+            new Vector2(1f, 1f),
+            new Vector2(0.1f, 0.1f),
+            new Vector2(0.1f, 0.9f),
+            new Vector2(0.9f, 0.1f),
+            new Vector2(0.9f, 0.9f)
         };
-        Vector3[] normals = new Vector3[8]
+        Vector3[] normals = new Vector3[nbVertex * 2]
         {
             Vector3.zero,
             Vector3.zero,
@@ -609,7 +609,7 @@ public class TilesManager : MonoBehaviour
         Vector3[] normals = new Vector3[2 * nbVertex];
         EditorMesh = new Mesh();
         EditorMesh.vertices = new Vector3[2 * nbVertex];
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < nbVertex; i++)
         {
             Vector3 normal = Rotate(Vector3.right, i * 60 * Mathf.PI / 180 + Mathf.PI / 6);
             Vector3 normalin = Rotate(Vector3.right * (1 - thickness), i * 60 * Mathf.PI / 180 + Mathf.PI / 6);
