@@ -40,22 +40,22 @@ public class DebriefMedal : MonoBehaviour
 
         // One click flies every medal in the area 0.2 s apart, then grants the summed XP and money
         // once.
-        int XpWon = 0;
-        int MedalsWon = 0;
+        int totalXp = 0;
+        int totalMedals = 0;
 
         foreach (var button in Area.transform.GetComponentsInChildren<DebriefMedal>())
         {
             button.Process();
-            XpWon += button.XpWon;
-            MedalsWon += button.MedalsWon;
+            totalXp += button.XpWon;
+            totalMedals += button.MedalsWon;
             AudioController.Play("Gui_Macro_Medal_Pickup");
             yield return new WaitForSeconds(0.2f);
         }
 
-        if (MedalsWon != 0 || XpWon != 0)
+        if (totalMedals != 0 || totalXp != 0)
         {
-            NetworkWrapper.Instance.StartCoroutine(LevelCreation.Instance.AddPlayerXPAndCheckLevelUp(XpWon));
-            NetworkWrapper.Instance.StartCoroutine(LevelCreation.Instance.AddPlayerMoney(MedalsWon));
+            NetworkWrapper.Instance.StartCoroutine(LevelCreation.Instance.AddPlayerXPAndCheckLevelUp(totalXp));
+            NetworkWrapper.Instance.StartCoroutine(LevelCreation.Instance.AddPlayerMoney(totalMedals));
         }
     }
 
