@@ -246,7 +246,7 @@ public class Canon : Unit
 	private IEnumerator CreateSmoke(float offsetY)
 	{
 		yield return new WaitForSeconds(0.1f);
-		GameObject smoke = GameObjectExtension.Instantiate("Feedbacks/Smoke", this.m_canon.transform.position + new Vector3(1f, offsetY, 1f), Quaternion.identity);
+		GameObjectExtension.Instantiate("Feedbacks/Smoke", this.m_canon.transform.position + new Vector3(1f, offsetY, 1f), Quaternion.identity);
 		yield break;
 	}
 

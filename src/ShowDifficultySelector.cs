@@ -108,7 +108,7 @@ public class ShowDifficultySelector : MonoBehaviour {
 		}
 		foreach(TerritoryDifficultySelector difficultyselector in otherDifficultiesUsed)
 		{
-			TweenPosition tp = TweenPosition.Begin(difficultyselector.gameObject,0.2f,otherDifficultiesUsed[0].transform.localPosition);
+			TweenPosition.Begin(difficultyselector.gameObject,0.2f,otherDifficultiesUsed[0].transform.localPosition);
 		}
 		TweenScale.Begin(ValidateButton,0.2f,Vector3.zero);
 		TweenScale.Begin(CancelButton,0.2f,Vector3.zero);
